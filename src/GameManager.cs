@@ -116,7 +116,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		//アプリの対象FPSを設定
 		Application.targetFrameRate = 30;
 		SingletonMonoBehaviour<SystemManager>.Instance.blackScreen.SetActive(true);
-		StartCoroutine(SystemManager.FadeCanvasGrounp(SingletonMonoBehaviour<SystemManager>.Instance.blackScreen.GetComponent<CanvasGroup>(), 0, 1));//黒スクリーン消す
+		StartCoroutine(SystemManager.FadeCanvasGrounp(SingletonMonoBehaviour<SystemManager>.Instance.blackScreen.GetComponent<CanvasGroup>(), 0, 1, false));//黒スクリーン消す
 		currentViewObj = baseObj[dirNo];
 		state = GameManager.State.Play;
 		currentHintNo = SingletonMonoBehaviour<DataManager>.Instance.GetHintNo();
