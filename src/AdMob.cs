@@ -36,6 +36,7 @@ public class AdMob : MonoBehaviour
 
     void Start()
     {
+        RequestInterstitial();
         int adVideoNum = 0;
         // The rewarded video is set up only when the server ratio for "admob" is above zero. With
         // no ratio or a ratio of zero, rewardBasedVideo stays null, so the video methods expect a
@@ -115,8 +116,8 @@ public class AdMob : MonoBehaviour
     //インタースティシャルのリクエスト
     private void RequestInterstitial()
     {
-        // Only one interstitial exists at a time. The field is cleared only in
-        // HandleInterstitialClosed, which then requests the next one.
+        // Only one interstitial exists at a time: the first is requested in Start, and the field is
+        // cleared only in HandleInterstitialClosed, which then requests the next one.
         if (this.interstitial != null)
         {
             Debug.Log("すでにAdMobインタースティシャルをリクエストしているためリクエストはしません");

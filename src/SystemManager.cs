@@ -117,6 +117,10 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
 	{
 		SceneManager.LoadScene("Title");
 	}
+	public void GoToMain()
+	{
+		SceneManager.LoadScene("Main");
+	}
 
 	public void OpenURL(string _url)
 	{

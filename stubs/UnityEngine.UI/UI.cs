@@ -16,6 +16,16 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var c in calls.ToList()) c(); }
+        // Instantiate re-points listeners on the original's objects at the copy's, as Unity's
+        // serialized listeners are.
+        internal UnityEvent Rebind(Dictionary<object, object> map)
+        {
+            var copy = (UnityEvent)System.Activator.CreateInstance(GetType());
+            foreach (var c in calls)
+                copy.calls.Add(c.Target != null && map.TryGetValue(c.Target, out var t)
+                    ? (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), t, c.Method) : c);
+            return copy;
+        }
     }
     public class UnityEvent<T0>
     {

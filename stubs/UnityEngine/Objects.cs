@@ -60,6 +60,11 @@ namespace UnityEngine
             transform.Attach(this);
             Stage.roots.Add(transform);
         }
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (var t in components)
+                if (t == typeof(RectTransform)) transform.BecomeRect(); else AddComponent(t);
+        }
 
         public bool activeSelf => active;
         public bool activeInHierarchy => !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);

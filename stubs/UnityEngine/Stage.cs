@@ -259,6 +259,7 @@ namespace UnityEngine
                     if (f.Name == "children" || f.Name == "parentT") continue;
                     var v = f.GetValue(target);
                     if (v is Object o && map.TryGetValue(o, out var n)) f.SetValue(target, n);
+                    else if (v is UnityEngine.Events.UnityEvent ev) f.SetValue(target, ev.Rebind(map));
                     else if (v is Array a && !(v is string))
                     {
                         var copy = (Array)a.Clone();
