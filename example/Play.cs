@@ -11,14 +11,15 @@ public static class Play
 {
     public const float ReactSeconds = 0.6f;
 
-    /// <summary>Active objects named NAME, or PARENT/NAME; NAME:K picks the K-th of them in hierarchy order.</summary>
+    /// <summary>Active objects named NAME, or PARENT/NAME; NAME:K picks the K-th object of that name in
+    /// hierarchy order, counting the hidden ones too, so that numbering stays fixed.</summary>
     public static List<GameObject> FindAll(string spec)
     {
         int k = -1, colon = spec.LastIndexOf(':');
         if (colon > 0 && int.TryParse(spec.Substring(colon + 1), out int n)) { k = n; spec = spec.Substring(0, colon); }
         var parts = spec.Split('/');
-        var found = Stage.Hierarchy().Where(g => g.activeInHierarchy && Matches(g.transform, parts, parts.Length - 1)).ToList();
-        return k < 0 ? found : found.Skip(k).Take(1).ToList();
+        var found = Stage.Hierarchy().Where(g => Matches(g.transform, parts, parts.Length - 1)).ToList();
+        return (k < 0 ? found : found.Skip(k).Take(1)).Where(g => g.activeInHierarchy).ToList();
     }
     static bool Matches(Transform t, string[] parts, int i) =>
         t != null && t.name == parts[i] && (i == 0 || Matches(t.parent, parts, i - 1));
