@@ -73,3 +73,74 @@ public class ChainTests
         Assert.True(GameManager.Instance.btnChapterVideo.activeSelf);
     }
 }
+
+public class Chapter2ChainTests
+{
+    static void TurnDial(int number)
+    {
+        var dial = G.Obj("TouchkinkoDial");
+        var c = Play.ScreenPoint(dial);
+        int from = dial.GetComponent<DragRotateUI>().CurrentNumber();
+        var points = new System.Collections.Generic.List<Vector2>();
+        // Clockwise from the top, one point a number.
+        for (int n = from; n <= (number < from ? number + 10 : number); n++)
+        {
+            float a = (90 - n * 36) * Mathf.Deg2Rad;
+            points.Add(new Vector2(c.x + 80 * (float)System.Math.Cos(a), c.y + 80 * (float)System.Math.Sin(a)));
+        }
+        Play.Drag(points.ToArray());
+    }
+
+    [Fact]
+    public void Job13_Chapter2PuzzleChainFromChapterStartToTheEscape()
+    {
+        G.Chapter(2);
+        G.Do("wait 26");
+        Assert.Equal(2, G.Value(Flag.FinishChangeRoom));
+        // North: the paper from the wall hollow.
+        G.Do("swipe left west", "tap WallHollowZone", "tap WallHollow", "tap ItemPaper/ItemImage",
+            "swipe down ItemPaper/ItemImage", "swipe down WallHollowZone");
+        Assert.Equal(2, G.Value(Flag.ItemPaper));
+        // The safe: close-up, dial 3 then 7, button; then the pen and the remote.
+        G.Do("hold ItemKinko/ItemImage");
+        G.TapItemEdge("ItemKinko");
+        TurnDial(DragRotateUI.FirstNumber);
+        TurnDial(DragRotateUI.SecondNumber);
+        Assert.Equal(2, G.Obj("TouchkinkoDial").GetComponent<DragRotateUI>().stateUnLock);
+        G.Do("tap TouchkinkoBtn");
+        Assert.Equal(2, G.Value(Flag.ItemKinko));
+        G.TapItemEdge("ItemKinko");
+        G.TapItemEdge("ItemKinko");
+        G.Do("tap TouchItemBallpen", "tap TouchItemBallpen", "swipe down ItemPen/ItemImage", "hold ItemKinko/ItemImage");
+        G.TapItemEdge("ItemKinko");
+        G.Do("swipe down ItemRemote/ItemImage");
+        Assert.Equal(3, G.Value(Flag.ItemPen));
+        Assert.Equal(10, G.Value(Flag.ItemKinko));
+        // The remote on the speaker starts the projection and the fish.
+        G.Do("tap SpeakerZone", "tap ItemRemote/ItemImage", "tap Speaker", "swipe down SpeakerZone");
+        Assert.Equal(10, G.Value(Flag.ItemRemote));
+        Assert.NotNull(ActionManager.Instance.eastFish);
+        // South: colour dials 4-1-5-2 lower the clock.
+        G.Do("swipe left north", "swipe left east");
+        int[] code = { 4, 1, 5, 2 };
+        for (int i = 0; i < 4; i++)
+            for (int k = 0; k < code[i]; k++) G.Do("tap ColorCircle:" + i);
+        Assert.Equal(1, G.Value(Flag.SolveColorPuzzle));
+        // North: the ballpen opens the clock, hands 5-0-1-4 give the card key.
+        G.Do("swipe right 320 900", "swipe right east", "tap DownClockZone", "tap DownClockOverZone", "tap ItemPen/ItemImage", "tap ClockHole");
+        Assert.Equal(10, G.Value(Flag.ItemPen));
+        int[] hands = { 5, 0, 1, 4 };
+        for (int i = 0; i < 4; i++)
+            for (int k = 0; k < hands[i]; k++) G.Do("tap ClockBtn:" + i);
+        G.Do("tap ClockHollow", "swipe down ItemCardKey/ItemImage", "swipe down DownClockOverZone", "swipe down DownClockZone");
+        Assert.Equal(1, G.Value(Flag.ItemCardKey));
+        // South: card key, locker, bomb, exit, three swipes up, the goal.
+        G.Do("swipe left north", "swipe left east", "tap LockerZone", "tap CardkeyZone", "tap ItemCardKey/ItemImage", "tap Cardkey",
+            "swipe down CardkeyZone", "tap LockerKnob", "tap Bombe", "swipe down ItemBombe/ItemImage", "tap ItemBombe/ItemImage", "tap Exit");
+        Assert.Equal(1, ActionManager.Instance.exitCount);
+        G.Do("swipe up view1", "swipe up view1", "swipe up view1", "wait 10");
+        Assert.Equal(2, G.Value(Flag.ClearChapter));
+        Assert.True(ActionManager.Instance.resultBtns.activeSelf);
+        Assert.Equal(GameManager.State.Finish, GameManager.Instance.state);
+    }
+}
