@@ -23,7 +23,6 @@ public static class Scenes
         Screen.height = height;
         Application.persistentDataPath = dataDir;
         Application.systemLanguage = lang == "JP" ? SystemLanguage.Japanese : SystemLanguage.English;
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         string baseDir = AppContext.BaseDirectory;
         Application.streamingAssetsPath = Path.Combine(baseDir, "StreamingAssets");
         Application.temporaryCachePath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "escape-game-cache")).FullName;

@@ -11,18 +11,20 @@ static class G
 {
     public static string Data;
 
-    public static void Fresh(string lang = "EN", int width = 640, int height = 1136, bool debug = false)
+    public static void Fresh(string lang = "EN", int width = 640, int height = 1136, bool debug = false, bool online = true, string server = null)
     {
         Data = Directory.CreateTempSubdirectory("game-test").FullName;
-        Boot(lang, width, height, debug);
+        Boot(lang, width, height, debug, online, server);
     }
 
     /// <summary>A new start of the app on the same save folder.</summary>
-    public static void Boot(string lang = "EN", int width = 640, int height = 1136, bool debug = false)
+    public static void Boot(string lang = "EN", int width = 640, int height = 1136, bool debug = false, bool online = true, string server = null)
     {
         Stage.Reset();
         typeof(DontDestroyManager).GetField("created", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         Scenes.Setup(Data, lang, width, height, debug);
+        if (server != null) DontDestroyManager.MivanixServerPath = server;
         Stage.Start("Title");
         Stage.Run(1.5f);
     }

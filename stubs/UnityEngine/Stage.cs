@@ -34,7 +34,7 @@ namespace UnityEngine
         /// <summary>Forgets every object and timer, as a fresh start of the app does (saved prefs stay on disk).</summary>
         public static void Reset()
         {
-            foreach (var g in Hierarchy().ToList()) g.destroyed = true;
+            foreach (var g in Hierarchy().ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             roots.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); later.Clear();
             pendingScene = null; SceneName = ""; QuitRequested = false; OpenedURLs.Clear();
             Time.Reset(); Input.Reset();
