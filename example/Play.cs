@@ -29,11 +29,9 @@ public static class Play
 
     public static Vector2 ScreenPoint(GameObject g)
     {
-        Vector3 w = g.transform is RectTransform rt ? Centre(rt) : g.transform.position;
+        Vector3 w = g.transform is RectTransform rt ? rt.WorldCentre() : g.transform.position;
         return new Vector2(w.x + Screen.width / 2f, w.y + Screen.height / 2f);
     }
-    static Vector3 Centre(RectTransform rt) =>
-        rt.TransformPoint(new Vector3((0.5f - rt.pivot.x) * rt.sizeDelta.x, (0.5f - rt.pivot.y) * rt.sizeDelta.y, 0));
     public static Vector2 ScreenSize(GameObject g)
     {
         var rt = (RectTransform)g.transform;

@@ -83,7 +83,7 @@ public static class Scenes
         return g;
     }
 
-    static SystemManager Managers(GameObject system, bool main)
+    static SystemManager Managers(GameObject system)
     {
         var sys = system.AddComponent<SystemManager>();
         new GameObject("DataManager").AddComponent<DataManager>();
@@ -135,7 +135,7 @@ public static class Scenes
     static void BuildTitle()
     {
         var system = new GameObject("SystemManager");
-        var sys = Managers(system, false);
+        var sys = Managers(system);
         var title = system.AddComponent<TitleScript>();
 
         var canvas = Canvas("TitleCanvas");
@@ -172,7 +172,7 @@ public static class Scenes
     static void BuildMain()
     {
         var system = new GameObject("SystemManager");
-        var sys = Managers(system, true);
+        var sys = Managers(system);
         var game = new GameObject("GameManager").AddComponent<GameManager>();
         var action = new GameObject("ActionManager").AddComponent<ActionManager>();
         var touch = new GameObject("TouchManager").AddComponent<TouchManager>();

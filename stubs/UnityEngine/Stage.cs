@@ -66,9 +66,11 @@ namespace UnityEngine
             Time.Advance(dt);
             var now = later; later = new List<Action>();
             foreach (var a in now) a();
-            foreach (var b in Behaviours().ToList())
+            // One snapshot serves both passes: what is added during Start starts next frame.
+            var behaviours = Behaviours().ToList();
+            foreach (var b in behaviours)
                 if (!b.started && !b.destroyed && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
-            foreach (var b in Behaviours().ToList())
+            foreach (var b in behaviours)
                 if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "Update");
             foreach (var c in coroutines.ToList()) Resume(c);
             coroutines.RemoveAll(c => c.done);

@@ -130,7 +130,7 @@ namespace UnityEngine
             float x0 = -pivot.x * sizeDelta.x, y0 = -pivot.y * sizeDelta.y;
             return p.x >= x0 && p.x <= x0 + sizeDelta.x && p.y >= y0 && p.y <= y0 + sizeDelta.y;
         }
-        /// <summary>The rect's centre in world (canvas) units.</summary>
-        internal Vector3 WorldCentre() => TransformPoint(new Vector3((0.5f - pivot.x) * sizeDelta.x, (0.5f - pivot.y) * sizeDelta.y, 0));
+        /// <summary>The rect's centre in world (canvas) units (the example taps there).</summary>
+        public Vector3 WorldCentre() => TransformPoint(new Vector3((0.5f - pivot.x) * sizeDelta.x, (0.5f - pivot.y) * sizeDelta.y, 0));
     }
 }
