@@ -85,6 +85,9 @@ public static class Scenes
 
     static SystemManager Managers(GameObject system)
     {
+        var debug = new GameObject("DebugManager").AddComponent<DebugManager>();
+        debug.isDebug = DebugBuild;
+        debug.debugObj = new GameObject[0];
         var sys = system.AddComponent<SystemManager>();
         new GameObject("DataManager").AddComponent<DataManager>();
         new GameObject("DontDestroyManager").AddComponent<DontDestroyManager>();
@@ -106,9 +109,6 @@ public static class Scenes
         admob.nativeBannerID = new[] { Id("native-banner") };
         admob.nativeRectangleID = new[] { Id("native-rectangle") };
         admob.rewardVideoID = new[] { Id("reward-video") };
-        var debug = new GameObject("DebugManager").AddComponent<DebugManager>();
-        debug.isDebug = DebugBuild;
-        debug.debugObj = new GameObject[0];
         new GameObject("EventSystem").AddComponent<EventSystem>();
         return sys;
     }
@@ -237,7 +237,13 @@ public static class Scenes
         action.south = Wall("south");
         action.west = Wall("west");
         game.baseObj = new[] { action.north, action.east, action.south, action.west };
-        action.animView = new[] { Ui("view0", game.scrollPanel, 0, 0, 640, 860, active: false), Ui("view1", game.scrollPanel, 0, 0, 640, 860, active: false) };
+        GameObject View(string name)
+        {
+            var view = Ui(name, game.scrollPanel, 0, 0, 640, 860, active: false);
+            view.AddComponent<ImageInfo>().image = view.GetComponent<Image>();
+            return view;
+        }
+        action.animView = new[] { View("view0"), View("view1") };
         Ui("EdgeLeft", canvas, -308, 60, 24, 860, Tag.Edge).GetComponent<Image>().color = Color.clear;
         Ui("EdgeRight", canvas, 308, 60, 24, 860, Tag.Edge).GetComponent<Image>().color = Color.clear;
 

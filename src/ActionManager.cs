@@ -1898,7 +1898,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 }
                 break;
             case 16:
-                if (touchItemBallpen == null && SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] <= 1) {
+                if (touchItemBallpen == null && SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] <= 2) {
                     touchItemBallpen = CreateUI(
                         "ItemAction",
                         _imageObj,
@@ -1912,7 +1912,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
 
             case 13:	// 鍵
                 GameObject kinkobase = SingletonMonoBehaviour<GameManager>.Instance.item[13].GetComponent<ImageInfo>().image.gameObject;
-                if (touchkinkoBtn == null && SingletonMonoBehaviour<DataManager>.Instance["ItemKinko"] <= 1) {
+                if (touchkinkoBtn == null) {
                     touchkinkoBtn = CreateUI(
                         "ItemAction",
                         kinkobase,

@@ -133,7 +133,8 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 
     /// <summary>
     /// While the chapter ad flag is set, a finished video unlocks the chapter 2 button; otherwise
-    /// it unlocks the hint in selectedHintNo. The flag is cleared so a later video rewards a hint.
+    /// it unlocks the hint in selectedHintNo and clears it. The flag is cleared so a later video
+    /// rewards a hint.
     /// </summary>
     public void AddVideoReward()
     {
@@ -149,6 +150,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
             Debug.Log("動画終了　ヒントカードを解放");
             PlayerPrefsEx.ExchangeIntArray(Flag.Hint, selectedHintNo, 1);
             SingletonMonoBehaviour<GameManager>.Instance.UpdateCollectionColor();
+            selectedHintNo = 0;
         }
     }
 

@@ -70,7 +70,8 @@ public class AdMob : MonoBehaviour
     }
 
     /// <summary>
-    /// Frees the banner and the native view when this object goes.
+    /// Frees the banner and the native view, and lets go of the shared rewarded video, when this
+    /// object goes.
     /// </summary>
     void OnDestroy()
     {
@@ -85,6 +86,17 @@ public class AdMob : MonoBehaviour
         {
             this.nativeRectangleAdView.Destroy();
             this.nativeRectangleAdView = null;
+        }
+
+        if (this.rewardBasedVideo != null)
+        {
+            this.rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
+            this.rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
+            this.rewardBasedVideo.OnAdOpening -= this.HandleRewardBasedVideoOpened;
+            this.rewardBasedVideo.OnAdStarted -= this.HandleRewardBasedVideoStarted;
+            this.rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+            this.rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed;
+            this.rewardBasedVideo.OnAdLeavingApplication -= this.HandleRewardBasedVideoLeftApplication;
         }
     }
 

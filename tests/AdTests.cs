@@ -12,10 +12,14 @@ public class AdTests
     public void Job12_ChapterVideoRevealsTheNextChapterButtonAndChapter2StartsWithItsAnimationOnce()
     {
         G.Chapter(1);
+        G.Do("tap btnMenu", "tap btnBackTitle", "wait 2", "tap ChapterButton", "tap btnChapter1", "wait 2");
         GameManager.Instance.btnChapterVideo.SetActive(true);
+        // An AdMob video, on the shared instance that the AdMobs of the earlier scenes listened to.
+        DontDestroyManager.Instance.adVideoDic = new System.Collections.Generic.Dictionary<string, int> { { "admob", 1 } };
         G.Do("tap btnChapterVideo");
         Assert.True(GameManager.Instance.btnNextChapter.activeSelf);
         Assert.False(SystemManager.Instance.isChapterCommercial);
+        Assert.Equal(0, PlayerPrefsEx.GetIntArray(Flag.Hint)[0]);
         G.Do("tap btnNextChapter", "wait 2");
         Assert.Equal(2, G.Value(Flag.PlayingChapter));
         Assert.Equal(GameManager.State.Stop, GameManager.Instance.state);
@@ -56,6 +60,8 @@ public class AdTests
         G.Do("tap btnWatch");
         Assert.Equal(1, PlayerPrefsEx.GetIntArray(Flag.Hint)[1]);
         Assert.False(GameManager.Instance.isConfirmVideoPopUpOpen);
+        G.Do("background");
+        Assert.True(GameManager.Instance.pauseBase.activeInHierarchy);
     }
 
     [Fact]

@@ -111,7 +111,10 @@ public class Chapter2ChainTests
         Assert.Equal(2, G.Value(Flag.ItemKinko));
         G.TapItemEdge("ItemKinko");
         G.TapItemEdge("ItemKinko");
-        G.Do("tap TouchItemBallpen", "tap TouchItemBallpen", "swipe down ItemPen/ItemImage", "hold ItemKinko/ItemImage");
+        G.Do("tap TouchItemBallpen");
+        // A continue with the safe open and the pen at 2: the safe's spots are made again.
+        G.Boot();
+        G.Do("tap StartButton", "wait 2", "hold ItemPen/ItemImage", "tap TouchItemBallpen", "swipe down ItemPen/ItemImage", "hold ItemKinko/ItemImage");
         G.TapItemEdge("ItemKinko");
         G.Do("swipe down ItemRemote/ItemImage");
         Assert.Equal(3, G.Value(Flag.ItemPen));
@@ -138,6 +141,8 @@ public class Chapter2ChainTests
         G.Do("swipe left north", "swipe left east", "tap LockerZone", "tap CardkeyZone", "tap ItemCardKey/ItemImage", "tap Cardkey",
             "swipe down CardkeyZone", "tap LockerKnob", "tap Bombe", "swipe down ItemBombe/ItemImage", "tap ItemBombe/ItemImage", "tap Exit");
         Assert.Equal(1, ActionManager.Instance.exitCount);
+        G.Do("wait 2");
+        Assert.Equal(Color.white, G.Obj("view1").GetComponent<Image>().color);
         G.Do("swipe up view1", "swipe up view1", "swipe up view1", "wait 10");
         Assert.Equal(2, G.Value(Flag.ClearChapter));
         Assert.True(ActionManager.Instance.resultBtns.activeSelf);
