@@ -46,7 +46,9 @@ public static class Play
         if (a.Length > i)
         {
             var g = Find(a[i]) ?? throw new ArgumentException("no active object named " + a[i]);
-            return ScreenPoint(g);
+            var p = ScreenPoint(g);
+            if (p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height) throw new ArgumentException(a[i] + " is off the screen");
+            return p;
         }
         return new Vector2(Screen.width / 2f, Screen.height / 2f);
     }
@@ -109,7 +111,7 @@ public static class Play
 
     static string Path(GameObject g) => g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
 
-    /// <summary>The shown UI objects in draw order, then the BGM and the web views showing.</summary>
+    /// <summary>The shown UI objects in draw order, then the BGM, the web views and the ads showing.</summary>
     public static string Shown()
     {
         var sb = new System.Text.StringBuilder();
@@ -131,6 +133,8 @@ public static class Play
         sb.AppendLine("BGM " + (bgm != null && bgm.isPlaying ? bgm.clip.name : "none"));
         foreach (var v in Stage.Hierarchy().SelectMany(g => g.GetComponents<UniWebView>()).Where(v => v.isShowing))
             sb.AppendLine("web view " + v.name + " showing " + v.url);
+        foreach (var ad in GoogleMobileAds.Api.AdView.Showing)
+            sb.AppendLine("ad " + (ad is GoogleMobileAds.Api.BannerView ? "banner" : ad is GoogleMobileAds.Api.InterstitialAd ? "interstitial" : "rectangle") + " showing");
         return sb.ToString();
     }
 }

@@ -43,6 +43,10 @@ public static class Program
             {
                 Console.WriteLine(e.Message);
             }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
         return 0;
     }

@@ -92,7 +92,7 @@ public class AdTests
         Assert.NotSame(first, G.Field<InterstitialAd>(AdMobOf(), "interstitial"));
 
         G.Fresh(width: 768, height: 1024);
-        G.Do("tap StartButton", "wait 2", "tap btnCloseMenu");
+        G.Do("tap StartButton", "wait 2", "swipe down");
         Assert.Null(G.Field<BannerView>(AdMobOf(), "smartBannerView"));
     }
 

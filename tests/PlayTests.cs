@@ -89,7 +89,7 @@ public class PlayTests
         G.Do("tap btnManual");
         Assert.Equal(GameManager.State.Manual, game.state);
         Assert.True(game.unitManual.activeInHierarchy);
-        G.Do("tap btnCloseMenu");
+        G.Do("swipe down");
         Assert.False(game.uiCanvas.activeSelf);
 
         G.Do("background");

@@ -29,7 +29,7 @@ public class TitleTests
         Assert.Equal(GameManager.State.Manual, GameManager.Instance.state);
         Assert.True(GameManager.Instance.unitManual.activeInHierarchy);
         Assert.True(Camera.main.GetComponent<Blur>().enabled);
-        G.Do("tap btnCloseMenu", "swipe left north", "swipe left east", "tap EmergencyExitZone", "tap EmergencyExitCoin");
+        G.Do("swipe down", "swipe left north", "swipe left east", "tap EmergencyExitZone", "tap EmergencyExitCoin");
 
         G.Boot();
         Assert.Equal("CONTINUE GAME", TextOf("StartText").text);

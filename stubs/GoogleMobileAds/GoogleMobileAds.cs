@@ -26,6 +26,10 @@ namespace GoogleMobileAds.Api
 
     public abstract class AdView
     {
+        static readonly System.Collections.Generic.List<AdView> views = new System.Collections.Generic.List<AdView>();
+        /// <summary>The ad views loaded, visible and not destroyed, for the example's screen listing.</summary>
+        public static System.Collections.Generic.IEnumerable<AdView> Showing => views.FindAll(v => v.Loaded && v.Visible);
+        protected AdView() => views.Add(this);
         public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public bool Loaded { get; private set; }
@@ -42,7 +46,7 @@ namespace GoogleMobileAds.Api
             });
         }
         protected void Raise(bool opening) => (opening ? OnAdOpening : OnAdClosed)?.Invoke(this, EventArgs.Empty);
-        public void Destroy() { Destroyed = true; Visible = false; }
+        public void Destroy() { Destroyed = true; Visible = false; views.Remove(this); }
     }
 
     public class BannerView : AdView
@@ -65,6 +69,7 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             Visible = true;
+            Console.WriteLine("[ad] interstitial");
             Raise(true);
             Stage.Later(() => { Visible = false; Raise(false); });
         }

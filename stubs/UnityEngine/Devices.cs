@@ -54,7 +54,7 @@ namespace UnityEngine
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void PlayOneShot(AudioClip c) => lastOneShot = c;
+        public void PlayOneShot(AudioClip c) { lastOneShot = c; System.Console.WriteLine("[sound] " + c?.name); }
     }
 
     public sealed class Sprite : Object
