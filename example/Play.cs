@@ -32,6 +32,7 @@ public static class Play
         Vector3 w = g.transform is RectTransform rt ? rt.WorldCentre() : g.transform.position;
         return new Vector2(w.x + Screen.width / 2f, w.y + Screen.height / 2f);
     }
+    static bool OnScreen(Vector2 p) => p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
     public static Vector2 ScreenSize(GameObject g)
     {
         var rt = (RectTransform)g.transform;
@@ -47,7 +48,7 @@ public static class Play
         {
             var g = Find(a[i]) ?? throw new ArgumentException("no active object named " + a[i]);
             var p = ScreenPoint(g);
-            if (p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height) throw new ArgumentException(a[i] + " is off the screen");
+            if (!OnScreen(p)) throw new ArgumentException(a[i] + " is off the screen");
             return p;
         }
         return new Vector2(Screen.width / 2f, Screen.height / 2f);
@@ -124,9 +125,7 @@ public static class Play
             for (var t = g.transform; t != null; t = t.parent) alpha *= t.gameObject.GetComponent<CanvasGroup>()?.alpha ?? 1;
             string text = gr is Text tx ? tx.text.Replace("\n", " ") : "";
             string sprite = gr is Image im && im.sprite != null ? im.sprite.name : "";
-            var at = ScreenPoint(g);
-            bool onScreen = at.x >= 0 && at.x <= UnityEngine.Screen.width && at.y >= 0 && at.y <= UnityEngine.Screen.height;
-            if (alpha <= 0.01f || !onScreen || (gr is Text && text == "")) continue;
+            if (alpha <= 0.01f || !OnScreen(ScreenPoint(g)) || (gr is Text && text == "")) continue;
             sb.AppendLine($"  {g.name} [{g.tag}] {sprite} {(text != "" ? "\"" + text + "\"" : "")} a={alpha:F2}".Replace("  ", " ").TrimEnd());
         }
         var bgm = SoundManager.Instance?.audioBGM;

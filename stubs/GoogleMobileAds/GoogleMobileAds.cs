@@ -26,7 +26,7 @@ namespace GoogleMobileAds.Api
 
     public abstract class AdView
     {
-        static readonly System.Collections.Generic.List<AdView> views = new System.Collections.Generic.List<AdView>();
+        internal static readonly System.Collections.Generic.List<AdView> views = new System.Collections.Generic.List<AdView>();
         /// <summary>The ad views loaded, visible and not destroyed, for the example's screen listing.</summary>
         public static System.Collections.Generic.IEnumerable<AdView> Showing => views.FindAll(v => v.Loaded && v.Visible);
         protected AdView() => views.Add(this);

@@ -40,6 +40,7 @@ namespace UnityEngine
             Time.Reset(); Input.Reset();
             PlayerPrefs.Load();
             GoogleMobileAds.Api.RewardBasedVideoAd.instance = null;
+            GoogleMobileAds.Api.AdView.views.Clear();
             UnityEngine.Advertisements.Advertisement.nextResult = UnityEngine.Advertisements.ShowResult.Finished;
         }
 
@@ -167,20 +168,20 @@ namespace UnityEngine
         internal static void RemoveComponent(Component c)
         {
             if (c.destroyed) return;
-            if (c is Behaviour b && b.awoken && c is MonoBehaviour) Call(c, "OnDestroy");
-            c.destroyed = true;
+            DestroyComponent(c);
             c.gameObject.components.Remove(c);
+        }
+        static void DestroyComponent(Component c)
+        {
+            if (c is MonoBehaviour b && b.awoken) Call(c, "OnDestroy");
+            c.destroyed = true;
         }
         static void DestroyNow(GameObject g)
         {
             if (g.destroyed) return;
             foreach (var d in Subtree(g).ToList())
             {
-                foreach (var c in d.components.ToList())
-                {
-                    if (c is Behaviour b && b.awoken && c is MonoBehaviour) Call(c, "OnDestroy");
-                    c.destroyed = true;
-                }
+                foreach (var c in d.components.ToList()) DestroyComponent(c);
                 d.destroyed = true;
             }
             if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform); else roots.Remove(g.transform);
