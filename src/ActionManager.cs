@@ -1120,7 +1120,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemBattery"] == 0) {
                     SetSprite(_obj, "undergacha1");
                 }
-                else if (SingletonMonoBehaviour<DataManager>.Instance["ItemBattery"] == 1 && SingletonMonoBehaviour<DataManager>.Instance["ItemCoin_Desk"] == 0) {
+                else if (SingletonMonoBehaviour<DataManager>.Instance["ItemBattery"] >= 1 && SingletonMonoBehaviour<DataManager>.Instance["ItemCoin_Desk"] == 0) {
                     SetSprite(_obj, "undergacha2");
                 }
                 else {

@@ -39,8 +39,7 @@ public class AdMob : MonoBehaviour
         RequestInterstitial();
         int adVideoNum = 0;
         // The rewarded video is set up only when the server ratio for "admob" is above zero. With
-        // no ratio or a ratio of zero, rewardBasedVideo stays null, so the video methods expect a
-        // positive ratio.
+        // no ratio or a ratio of zero, rewardBasedVideo stays null and no AdMob video is shown.
         if (SingletonMonoBehaviour<DontDestroyManager>.Instance.adVideoDic != null &&
             SingletonMonoBehaviour<DontDestroyManager>.Instance.adVideoDic.ContainsKey("admob"))
         {
@@ -260,7 +259,7 @@ public class AdMob : MonoBehaviour
 
     public void ShowRewardBasedVideo()
     {
-        if (this.rewardBasedVideo.IsLoaded())
+        if (this.rewardBasedVideo != null && this.rewardBasedVideo.IsLoaded())
         {
             this.rewardBasedVideo.Show();
         }

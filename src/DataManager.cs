@@ -174,6 +174,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         yield return www;
         string imagePath = Application.temporaryCachePath + "/escape.jpg";
         System.IO.File.WriteAllBytes(imagePath, www.bytes);
+        www.Dispose();
         SocialConnector.SocialConnector.Share(text, url, imagePath);
     }
 

@@ -131,11 +131,16 @@ public class DontDestroyManager : SingletonMonoBehaviour<DontDestroyManager>
             {
                 // key名
                 string key = nums[i].Split(':')[0];
-                // Each part must be name:number. int.Parse throws on a bad count, and Add throws
-                // on a repeated name.
-                int num = int.Parse(nums[i].Split(':')[1]);
+                // A part that is not name:number, such as the empty part after a trailing
+                // separator, is skipped, so bad server text cannot stop a later start; a repeated
+                // name keeps its last count.
+                int num;
+                if (nums[i].Split(':').Length < 2 || !int.TryParse(nums[i].Split(':')[1], out num))
+                {
+                    continue;
+                }
 
-                AdDic.Add(key, num);
+                AdDic[key] = num;
             }
 
             switch (_key)

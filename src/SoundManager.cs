@@ -152,17 +152,18 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     #endregion
 
     /// <summary>
-    /// Lowers the volume by 0.3 per second, so a fade from 1 takes about 3.3 s; nothing here turns
-    /// the volume back up, so the next clip starts at the faded level.
+    /// Lowers the volume by 0.3 per second, so a fade from 1 takes about 3.3 s; the next clip then
+    /// starts at full volume, at once when the volume is already 0.
     /// </summary>
     public IEnumerator FadeOutChangeBGM(AudioClip nextClip)
     {
-        while (audioBGM.volume > 0f)
+        while (audioBGM.volume >= 0f)
         {
             audioBGM.volume -= Time.deltaTime * 0.3f;
             if (audioBGM.volume <= 0f)
             {
                 audioBGM.Stop();
+                audioBGM.volume = 1f;
                 PlayBGM(nextClip);
                 yield break;
             }
@@ -187,8 +188,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     }
 
     /// <summary>
-    /// Unlike FadeBGM, this ends without setting the final value, so the volume can stop slightly
-    /// short of _to.
+    /// Like FadeBGM, the last line snaps to the exact target the loop may stop short of.
     /// </summary>
     public IEnumerator FadeVolume(float _time ,float _to)
     {
@@ -200,6 +200,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
             time += Time.unscaledDeltaTime;
             yield return null;
         }
+        audioBGM.volume = _to;
     }
 
     public IEnumerator FadeInBGM(AudioClip nextClip, float _time)

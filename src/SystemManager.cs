@@ -20,13 +20,12 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
 	void Update()
 	{
 		//スマホのバックボタン=Esc
-		if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKey(KeyCode.LeftArrow))
+		if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.LeftArrow))
 		{
 			//読み込まれているシーンを確認
 			Scene loadScene = SceneManager.GetActiveScene();
 
 			// Only the Title and Main scenes react; in any other scene the back key does nothing.
-			// GetKey on LeftArrow fires every frame it is held, not once.
 			switch (loadScene.name)
 			{
 				case "Title":

@@ -149,9 +149,11 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 				{
 					if (GameManager.Instance.currentViewObj.tag == "Flick")
 					{
-						// In a Flick view, an Action child is swapped for its parent, but the
-						// switch ends here without a direction change.
+						// In a Flick view, an Action child is swapped for its parent, and a flick on
+						// it turns the view as a flick on the wall does.
 						this.touchObj = this.touchObj.transform.parent.gameObject;
+						if (this.touchObj.tag == "Flick")
+							GameManager.Instance.ChangeDirection(_toRight);
 					}
 					else
 					{

@@ -26,17 +26,19 @@ public class ChainTests
         // West: the switch from the desk.
         G.Do("swipe right north", "tap DeskZone", "tap Chair", "tap Chair", "swipe down ItemSwitch/ItemImage", "swipe down DeskZone");
         Assert.Equal(1, G.Value(Flag.ItemSwitch));
-        // East: battery and coin under the desk.
+        // East: the battery under the desk goes into the back of the switch.
         G.Do("swipe left west", "swipe left north", "tap UnderDeskZone", "tap UnderDeskItem", "swipe down ItemBattery/ItemImage",
-            "tap UnderDeskItem", "swipe down ItemCoin_Desk/ItemImage", "swipe down UnderDeskZone");
-        Assert.Equal(1, G.Value(Flag.ItemCoin_Desk));
-        // The battery goes into the back of the switch.
-        G.Do("hold ItemSwitch/ItemImage");
+            "swipe down UnderDeskZone", "hold ItemSwitch/ItemImage");
         G.TapItemEdge("ItemSwitch");
         G.Do("tap ItemBattery/ItemImage", "tap TouchItemSwitch");
         G.TapItemEdge("ItemSwitch");
         G.Do("swipe down ItemSwitch/ItemImage");
         Assert.Equal(2, G.Value(Flag.ItemSwitch));
+        // The coin still under the desk is drawn there, and taken.
+        G.Do("tap UnderDeskZone");
+        Assert.Equal("undergacha2", G.Obj("UnderDeskZone").GetComponent<Image>().sprite.name);
+        G.Do("tap UnderDeskItem", "swipe down ItemCoin_Desk/ItemImage", "swipe down UnderDeskZone");
+        Assert.Equal(1, G.Value(Flag.ItemCoin_Desk));
         // North in the dark: the black light.
         G.Do("swipe right east", "tap LightSwitchZone", "tap LightSwitch", "swipe down LightSwitchZone",
             "hold ItemSwitch/ItemImage", "tap TouchItemSwitch", "swipe down ItemSwitch/ItemImage",

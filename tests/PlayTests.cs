@@ -29,6 +29,9 @@ public class PlayTests
         Assert.False(a.seaEast.activeSelf);
         Assert.Equal(-4.5f, a.fishBox.transform.localPosition.x, 3);
         Assert.Equal(-3f, a.seaWest.transform.localPosition.x, 3);
+        // A flick that starts on a colour dial of the south wall turns the view too.
+        G.Do("swipe left 320 900", "swipe left 320 900", "swipe left ColorCircle:0");
+        Assert.Equal("west", GameManager.Instance.currentViewObj.name);
     }
 
     [Fact]
@@ -141,6 +144,15 @@ public class PlayTests
         G.Do("wait 26");
         Assert.Equal("BGM_bubble", SoundManager.Instance.audioBGM.clip.name);
         Assert.Equal(1f, SoundManager.Instance.audioBGM.volume);
+        // FadeOutChangeBGM ends with the next clip playing at full volume, also from volume 0.
+        var title = SoundManager.Instance.BGM_title;
+        SoundManager.Instance.StartCoroutine(SoundManager.Instance.FadeOutChangeBGM(title));
+        G.Do("wait 4");
+        Assert.Equal((title, true, 1f), (SoundManager.Instance.audioBGM.clip, SoundManager.Instance.audioBGM.isPlaying, SoundManager.Instance.audioBGM.volume));
+        SoundManager.Instance.audioBGM.volume = 0;
+        SoundManager.Instance.StartCoroutine(SoundManager.Instance.FadeOutChangeBGM(SoundManager.Instance.BGM_bubble));
+        G.Do("wait 0.1");
+        Assert.Equal((SoundManager.Instance.BGM_bubble, 1f), (SoundManager.Instance.audioBGM.clip, SoundManager.Instance.audioBGM.volume));
     }
 
     [Fact]

@@ -105,6 +105,17 @@ public class TitleTests
         Assert.False(d.isiPadSize);
         G.Fresh(width: 768, height: 1024);
         Assert.True(DontDestroyManager.Instance.isiPadSize);
+
+        // Server text with a trailing separator is cached, and the next start still downloads the
+        // mended text.
+        string server = System.IO.Directory.CreateTempSubdirectory("adserver").FullName;
+        string video = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(System.IO.Path.Combine(server, "admin")).FullName, "video");
+        System.IO.File.WriteAllText(video, "unityads:2|admob:3|");
+        G.Fresh(server: new System.Uri(server + "/").AbsoluteUri);
+        Assert.Equal(3, DontDestroyManager.Instance.adVideoDic["admob"]);
+        System.IO.File.WriteAllText(video, "unityads:2|admob:4");
+        G.Boot(server: new System.Uri(server + "/").AbsoluteUri);
+        Assert.Equal(4, DontDestroyManager.Instance.adVideoDic["admob"]);
     }
 
     [Fact]
