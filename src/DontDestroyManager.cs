@@ -130,12 +130,13 @@ public class DontDestroyManager : SingletonMonoBehaviour<DontDestroyManager>
             for (int i = 0; i < nums.Length; i++)
             {
                 // key名
-                string key = nums[i].Split(':')[0];
+                string[] part = nums[i].Split(':');
+                string key = part[0];
                 // A part that is not name:number, such as the empty part after a trailing
                 // separator, is skipped, so bad server text cannot stop a later start; a repeated
                 // name keeps its last count.
                 int num;
-                if (nums[i].Split(':').Length < 2 || !int.TryParse(nums[i].Split(':')[1], out num))
+                if (part.Length < 2 || !int.TryParse(part[1], out num))
                 {
                     continue;
                 }

@@ -65,9 +65,7 @@ public class AdTests
 
         // Unity Ads picked but not ready, with no AdMob video for a server ratio of 0: nothing is
         // shown and the card stays locked.
-        string server = Directory.CreateTempSubdirectory("adserver").FullName;
-        File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(server, "admin")).FullName, "video"), "unityads:1|admob:0");
-        G.Fresh(server: new System.Uri(server + "/").AbsoluteUri);
+        G.Fresh(server: G.AdServer("unityads:1|admob:0"));
         G.Do("tap ChapterButton", "tap btnChapter1", "wait 2", "tap btnHint", "tap HintCard", "offline");
         AdManager.Instance.ShowVideo();
         Assert.Equal(0, PlayerPrefsEx.GetIntArray(Flag.Hint)[1]);

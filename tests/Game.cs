@@ -37,6 +37,14 @@ static class G
         Do("tap ChapterButton", "tap btnChapter" + n, "wait 2");
     }
 
+    /// <summary>An ad-ratio server in a new folder whose admin/video holds TEXT; its file:// URL.</summary>
+    public static string AdServer(string text)
+    {
+        string server = Directory.CreateTempSubdirectory("adserver").FullName;
+        File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(server, "admin")).FullName, "video"), text);
+        return new Uri(server + "/").AbsoluteUri;
+    }
+
     public static void Do(params string[] lines)
     {
         foreach (var l in lines) Play.Run(l);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -96,15 +95,13 @@ public class RuleTests
     [Fact]
     public void AdRatioLinesWithOnePartAreIgnoredAndAFailedReadKeepsTheCache()
     {
-        string server = Directory.CreateTempSubdirectory("adserver").FullName;
-        Directory.CreateDirectory(Path.Combine(server, "admin"));
-        File.WriteAllText(Path.Combine(server, "admin", "video"), "admob:100");
-        G.Fresh(server: new System.Uri(server + "/").AbsoluteUri);
+        string server = G.AdServer("admob:100");
+        G.Fresh(server: server);
         Assert.Equal("admob:100", PlayerPrefs.GetString(DontDestroyManager.AD_VIDEO));
         Assert.Null(DontDestroyManager.Instance.adVideoDic);
 
         PlayerPrefs.SetString(DontDestroyManager.AD_VIDEO, "unityads:2|admob:3");
-        G.Boot(server: new System.Uri(Path.Combine(server, "missing") + "/").AbsoluteUri);
+        G.Boot(server: server + "missing/");
         Assert.Equal("unityads:2|admob:3", PlayerPrefs.GetString(DontDestroyManager.AD_VIDEO));
         Assert.Equal(3, DontDestroyManager.Instance.adVideoDic["admob"]);
     }

@@ -108,13 +108,9 @@ public class TitleTests
 
         // Server text with a trailing separator is cached, and the next start still downloads the
         // mended text.
-        string server = System.IO.Directory.CreateTempSubdirectory("adserver").FullName;
-        string video = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(System.IO.Path.Combine(server, "admin")).FullName, "video");
-        System.IO.File.WriteAllText(video, "unityads:2|admob:3|");
-        G.Fresh(server: new System.Uri(server + "/").AbsoluteUri);
+        G.Fresh(server: G.AdServer("unityads:2|admob:3|"));
         Assert.Equal(3, DontDestroyManager.Instance.adVideoDic["admob"]);
-        System.IO.File.WriteAllText(video, "unityads:2|admob:4");
-        G.Boot(server: new System.Uri(server + "/").AbsoluteUri);
+        G.Boot(server: G.AdServer("unityads:2|admob:4"));
         Assert.Equal(4, DontDestroyManager.Instance.adVideoDic["admob"]);
     }
 
