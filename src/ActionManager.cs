@@ -260,27 +260,27 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
         // There are 21 slots so that item numbers 1 to 20 can index the array directly; slot 0
         // stays unused. Each RestoreItem number must match the number used by GetItem and
         // DestroyItem for that item.
-        SingletonMonoBehaviour<GameManager>.Instance.item = new GameObject[21];
-        RestoreItem("ItemCoin_ExitMark", 1);
-        RestoreItem("ItemCoin_Desk", 2);
-        RestoreItem("ItemCoin_Eraser", 3);
-        RestoreItem("ItemCoin_Drawer", 4);
-        RestoreItem("ItemEraser", 5);
-        RestoreItem("ItemSwitch", 6);
-        RestoreItem("ItemBroom", 7);
-        RestoreItem("ItemPaperPlane", 8);
-        RestoreItem("ItemCapsule_Red", 9);
-        RestoreItem("ItemCapsule_Yellow", 10);
-        RestoreItem("ItemCapsule_Green", 11);
-        RestoreItem("ItemCapsule_Blue", 12);
-        RestoreItem("ItemKinko", 13);
-        RestoreItem("ItemBattery", 14);
-        RestoreItem("ItemChork", 15);
-        RestoreItem("ItemPen", 16);
-        RestoreItem("ItemRemote", 17);
-        RestoreItem("ItemCardKey", 18);
-        RestoreItem("ItemBombe", 19);
-        RestoreItem("ItemPaper", 20);
+        SingletonMonoBehaviour<GameManager>.Instance.item = new GameObject[Value.Item + 1];
+        RestoreItem("ItemCoin_ExitMark", Number.Coin_ExitMark);
+        RestoreItem("ItemCoin_Desk", Number.Coin_Desk);
+        RestoreItem("ItemCoin_Eraser", Number.Coin_Eraser);
+        RestoreItem("ItemCoin_Drawer", Number.Coin_Drawer);
+        RestoreItem("ItemEraser", Number.Eraser);
+        RestoreItem("ItemSwitch", Number.Switch);
+        RestoreItem("ItemBroom", Number.Broom);
+        RestoreItem("ItemPaperPlane", Number.PaperPlane);
+        RestoreItem("ItemCapsule_Red", Number.CapsuleRed);
+        RestoreItem("ItemCapsule_Yellow", Number.CapsuleYellow);
+        RestoreItem("ItemCapsule_Green", Number.CapsuleGreen);
+        RestoreItem("ItemCapsule_Blue", Number.CapsuleBlue);
+        RestoreItem("ItemKinko", Number.Kinko);
+        RestoreItem("ItemBattery", Number.Battery);
+        RestoreItem("ItemChork", Number.Chork);
+        RestoreItem("ItemPen", Number.Pen);
+        RestoreItem("ItemRemote", Number.Remote);
+        RestoreItem("ItemCardKey", Number.CardKey);
+        RestoreItem("ItemBombe", Number.Bombe);
+        RestoreItem("ItemPaper", Number.Paper);
 
         switch (SingletonMonoBehaviour<DataManager>.Instance["PlayingChapter"]) {
             case 1:
@@ -1267,18 +1267,18 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 // choiceNo 7 is the broom, which is used up to knock down the paper plane.
                 // choiceNo 17 is the remote, which starts the projection and enables the colour
                 // dials.
-                if (SingletonMonoBehaviour<DataManager>.Instance["ItemPaperPlane"] == 0 && choiceNo == 7) {
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemPaperPlane", 8);
+                if (SingletonMonoBehaviour<DataManager>.Instance["ItemPaperPlane"] == 0 && choiceNo == Number.Broom) {
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemPaperPlane", Number.PaperPlane);
                     Destroy(_obj);
                     Destroy(img_speakerZone);
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemBroom", 7);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemBroom", Number.Broom);
                     SetSprite(speakerZone, "speaker2");
                 }
-                else if (choiceNo == 17) {
+                else if (choiceNo == Number.Remote) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Projector);
                     SetSprite(speakerZone, "speaker4");
                     SetSprite(south, "south2-2");
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemRemote", 17);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemRemote", Number.Remote);
                     CreateFish();
                     Destroy(img_speakerZone);
                     for (int i = 0; i < colorCircle.Length; i++) {
@@ -1307,7 +1307,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     SetSprite(south, "south1");
                     SetSprite(east, "east1");
                     if (isBlackLightOn) {
-                        SetSprite(SingletonMonoBehaviour<GameManager>.Instance.item[6].GetComponent<ImageInfo>().image.gameObject, "itemswitch1");
+                        SetSprite(SingletonMonoBehaviour<GameManager>.Instance.item[Number.Switch].GetComponent<ImageInfo>().image.gameObject, "itemswitch1");
                         isBlackLightOn = false;
                     }
                 }
@@ -1325,7 +1325,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
             case "Eraser":
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemEraser"] == 0) {
                     SetSprite(eraserZone, "eraser2");
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemEraser", 5);
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemEraser", Number.Eraser);
                     Destroy(img_eraserZone);
                     Destroy(_obj);
                 }
@@ -1334,7 +1334,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
             // state 3.
             case "ClockHole":
                 if (SingletonMonoBehaviour<DataManager>.Instance["SolveColorPuzzle"] == 1 &&
-                    choiceNo == 16 && SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] == 3) {
+                    choiceNo == Number.Pen && SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] == 3) {
                     OpenClock();
                 }
                 break;
@@ -1368,13 +1368,13 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 break;
             case "ClockHollow":
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemCardKey"] == 0 && SingletonMonoBehaviour<DataManager>.Instance["SolveClockPuzzle"] == 1) {
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCardKey", 18);
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCardKey", Number.CardKey);
                     SetSprite(downClockOverZone, "downclock4");
                 }
                 break;
             case "WallHollow":
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemPaper"] == 0) {
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemPaper", 20);
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemPaper", Number.Paper);
                     SetSprite(wallHollowZone, "gosign2");
                     Destroy(img_wallHollowZone);
                 }
@@ -1390,7 +1390,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemKinko"] == 0) {	//	鍵収得前
                     if (isOpenDrawer) {	// ドラーが開いている時のみ
                         SetSprite(kyotakuZone, "kyotaku3");	//	鍵なしへ変更
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemKinko", 13);	//	鍵をひいている
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemKinko", Number.Kinko);	//	鍵をひいている
                     }
                     else {					// ドラーが閉じている時
                         isOpenDrawer = true;
@@ -1401,7 +1401,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 else if (SingletonMonoBehaviour<DataManager>.Instance["ItemChork"] == 0) {	//	ドライバー前
                     if (isOpenDrawer) {
                         SetSprite(kyotakuZone, "kyotaku4");
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemChork", 15);	//	ドライバーをひいている
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemChork", Number.Chork);	//	ドライバーをひいている
                     }
                     else {
                         isOpenDrawer = true;
@@ -1412,7 +1412,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 else if (SingletonMonoBehaviour<DataManager>.Instance["ItemCoin_Drawer"] == 0) {	//	コイン前
                     if (isOpenDrawer) {
                         SetSprite(kyotakuZone, "kyotaku5");
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCoin_Drawer", 4);	//	コインをひいている
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCoin_Drawer", Number.Coin_Drawer);	//	コインをひいている
                     }
                     else {
                         isOpenDrawer = true;
@@ -1458,8 +1458,8 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     foreach (Transform child in drawerLockZone.transform) {
                         child.gameObject.SetActive(false);
                     }
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemPaperPlane", 8);
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemSwitch", 6);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemPaperPlane", Number.PaperPlane);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemSwitch", Number.Switch);
                 }
                 else {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Push);
@@ -1470,23 +1470,23 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
 
                     // choiceNo 1 to 4 are the four coin item numbers. Whichever coin is selected
                     // is the one removed.
-                    if (choiceNo == 2 || choiceNo == 4 || choiceNo == 3 || choiceNo == 1) {	//ガチャ関連のコインだった場合消費
+                    if (choiceNo == Number.Coin_Desk || choiceNo == Number.Coin_Drawer || choiceNo == Number.Coin_Eraser || choiceNo == Number.Coin_ExitMark) {	//ガチャ関連のコインだった場合消費
                         SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_GachaCoin);
                         SetSprite(coinHole, "gachacoin");
                         coinHole.GetComponent<Image>().color = Color.white;
                         SingletonMonoBehaviour<DataManager>.Instance["SetCoin"] = 1;
                         switch (choiceNo) {
-                            case 1:
-                                SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCoin_ExitMark", 1);
+                            case Number.Coin_ExitMark:
+                                SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCoin_ExitMark", Number.Coin_ExitMark);
                                 break;
-                            case 2:
-                                SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCoin_Desk", 2);
+                            case Number.Coin_Desk:
+                                SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCoin_Desk", Number.Coin_Desk);
                                 break;
-                            case 3:
-                                SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCoin_Eraser", 3);
+                            case Number.Coin_Eraser:
+                                SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCoin_Eraser", Number.Coin_Eraser);
                                 break;
-                            case 4:
-                                SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCoin_Drawer", 4);
+                            case Number.Coin_Drawer:
+                                SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCoin_Drawer", Number.Coin_Drawer);
                                 break;
                         }
                     }
@@ -1531,16 +1531,16 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     iTween.Stop(capsule, "value");
 
                     if (SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Red"] == 0) {
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCapsule_Red", 9);
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCapsule_Red", Number.CapsuleRed);
                     }
                     else if (SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Yellow"] == 0) {
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCapsule_Yellow", 10);
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCapsule_Yellow", Number.CapsuleYellow);
                     }
                     else if (SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Green"] == 0) {
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCapsule_Green", 11);
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCapsule_Green", Number.CapsuleGreen);
                     }
                     else if (SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Blue"] == 0) {
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCapsule_Blue", 12);
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCapsule_Blue", Number.CapsuleBlue);
                     }
                     capsule.GetComponent<Image>().color = Color.clear;
                     isShowCapsule = false;
@@ -1551,11 +1551,11 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
             case "UnderDeskItem":
                 // The under-desk spot gives the battery first, then the coin.
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemBattery"] == 0) {	//	電池がない場合
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemBattery", 14);
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemBattery", Number.Battery);
                     SetSprite(underDeskZone, "undergacha2");
                 }
                 else if (SingletonMonoBehaviour<DataManager>.Instance["ItemCoin_Desk"] == 0) {	//	コインが残っている
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCoin_Desk", 2);
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCoin_Desk", Number.Coin_Desk);
                     SetSprite(underDeskZone, "undergacha3");
                     Destroy(_obj);
                 }
@@ -1565,13 +1565,13 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 // then used up. Once red is 10 it opens with no item. The second tap reveals the
                 // three figure spots and fills in those already placed.
                 if (openAquariumState == 0) {	// 扉閉まっている時
-                    if ((choiceNo == 9 && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Red"] == 2) ||	// 鍵を持っている時
+                    if ((choiceNo == Number.CapsuleRed && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Red"] == 2) ||	// 鍵を持っている時
                         SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Red"] == 10) {	// 収集済み
                         SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Key);
                         SetSprite(aquariumTop, "suisou3");
                         openAquariumState = 1;
                         if (SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Red"] == 2) {	// 収集していない時
-                            SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCapsule_Red", 9);
+                            SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCapsule_Red", Number.CapsuleRed);
                         }
                     }
                 }
@@ -1599,27 +1599,27 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
             // A figure is placed only with its opened capsule selected (state 2). Blue goes on the
             // desk, yellow on the chair and green on the gacha.
             case "AquariumDesk":
-                if (choiceNo == 12 && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Blue"] == 2 // 取得してから削除までの間はアクション拒否する
+                if (choiceNo == Number.CapsuleBlue && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Blue"] == 2 // 取得してから削除までの間はアクション拒否する
                     && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Blue"] != 10) {
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCapsule_Blue", 12);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCapsule_Blue", Number.CapsuleBlue);
                     CheckFigureSet();
                     SetSprite(aquariumDesk, "minidesk");
                     aquariumDesk.GetComponent<Image>().color = Color.white;
                 }
                 break;
             case "AquariumChair":
-                if (choiceNo == 10 && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Yellow"] == 2 // 取得してから削除までの間はアクション拒否する
+                if (choiceNo == Number.CapsuleYellow && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Yellow"] == 2 // 取得してから削除までの間はアクション拒否する
                     && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Yellow"] != 10) {
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCapsule_Yellow", 10);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCapsule_Yellow", Number.CapsuleYellow);
                     CheckFigureSet();
                     SetSprite(aquariumChair, "minichair");
                     aquariumChair.GetComponent<Image>().color = Color.white;
                 }
                 break;
             case "AquariumGacha":
-                if (choiceNo == 11 && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Green"] == 2 // 取得してから削除までの間はアクション拒否する
+                if (choiceNo == Number.CapsuleGreen && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Green"] == 2 // 取得してから削除までの間はアクション拒否する
                     && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Green"] != 10) {
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCapsule_Green", 11);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCapsule_Green", Number.CapsuleGreen);
                     CheckFigureSet();
                     SetSprite(aquariumGacha, "minigacha");
                     aquariumGacha.GetComponent<Image>().color = Color.white;
@@ -1628,7 +1628,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
             case "Broom":
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemBroom"] == 0) {
                     SetSprite(broomZone, "houki2");
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemBroom", 7);
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemBroom", Number.Broom);
                     Destroy(img_broomZone);
                     Destroy(_obj);
                 }
@@ -1636,14 +1636,14 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
             case "EmergencyExitCoin":
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemCoin_ExitMark"] == 0) {
                     SetSprite(emergencyExitZone, "hijou2");
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCoin_ExitMark", 1);
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCoin_ExitMark", Number.Coin_ExitMark);
                     Destroy(emergencyExitCoin);
                 }
                 break;
             case "Cardkey":
-                if (choiceNo == 18) {
+                if (choiceNo == Number.CardKey) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Cardkey);
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCardKey", 18);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemCardKey", Number.CardKey);
                     SetSprite(cardkeyZone, "cardkey3");
                 }
                 break;
@@ -1668,7 +1668,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 break;
             case "Bombe":
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemBombe"] == 0) {
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemBombe", 19);
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemBombe", Number.Bombe);
                     bombe.SetActive(false);
                 }
                 break;
@@ -1698,7 +1698,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 if (SingletonMonoBehaviour<DataManager>.Instance["ItemSwitch"] == 0) {
                     if (isOpenDesk) {
                         SetSprite(deskZone, "desk3");
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemSwitch", 6);
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemSwitch", Number.Switch);
                         _obj.SetActive(false);
                     }
                     else {
@@ -1717,7 +1717,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
             // fill the screen, and every south wall child except the locker zone that holds it is
             // destroyed.
             case "Exit":
-                if (exitCount == 0 && choiceNo == 19) {
+                if (exitCount == 0 && choiceNo == Number.Bombe) {
                     exitCount = 1;
                     exit.GetComponent<RectTransform>().sizeDelta = new Vector2(640, 860);
                     exit.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
@@ -1728,7 +1728,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                         }
                     }
                     // Item slot 19 is the bomb, hidden from the bar here.
-                    SingletonMonoBehaviour<GameManager>.Instance.item[19].SetActive(false);
+                    SingletonMonoBehaviour<GameManager>.Instance.item[Number.Bombe].SetActive(false);
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Dive);
                     SingletonMonoBehaviour<SoundManager>.Instance.PlayBGM(SingletonMonoBehaviour<SoundManager>.Instance.SE_Water);
                     SetSprite(animView[0], "exit0-1");
@@ -1753,14 +1753,14 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
             // used (10) and the room light is off. Otherwise it just clicks and resets after 0.2
             // s.
             case "TouchItemSwitch":
-                GameObject _itemObj = SingletonMonoBehaviour<GameManager>.Instance.item[6].GetComponent<ImageInfo>().image.gameObject;
+                GameObject _itemObj = SingletonMonoBehaviour<GameManager>.Instance.item[Number.Switch].GetComponent<ImageInfo>().image.gameObject;
                 if (isReverseSwitch) {
                     //裏で有効
-                    if (SingletonMonoBehaviour<DataManager>.Instance["ItemBattery"] == 1 && choiceNo == 14) {
+                    if (SingletonMonoBehaviour<DataManager>.Instance["ItemBattery"] == 1 && choiceNo == Number.Battery) {
                         SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Push);
                         SingletonMonoBehaviour<DataManager>.Instance["ItemSwitch"] = 2;
                         SetSprite(_itemObj, "ItemSwitchBack2");
-                        SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemBattery", 14);
+                        SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemBattery", Number.Battery);
                     }
                 }
                 else {
@@ -1804,26 +1804,26 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 }
                 break;
             case "TouchItemChork":
-                if (searchNo == 15) {
+                if (searchNo == Number.Chork) {
                     if (SingletonMonoBehaviour<DataManager>.Instance["ItemChork"] == 1) {
                         SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Chork);
                         SingletonMonoBehaviour<DataManager>.Instance["ItemChork"] = 2;
-                        SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemChork", 15);
+                        SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemChork", Number.Chork);
                     }
                 }
                 break;
             // The ballpen moves from 1 to 2 and then to 3. Only state 3 is accepted at the clock
             // hole.
             case "TouchItemBallpen":
-                if (searchNo == 16) {
+                if (searchNo == Number.Pen) {
                     if (SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] == 1) {
                         SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Ballpen);
                         SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] = 2;
-                        SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemPen", 16);
+                        SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemPen", Number.Pen);
                     }
                     else if (SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] == 2) {
                         SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] = 3;
-                        SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemPen", 16);
+                        SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemPen", Number.Pen);
                     }
                 }
                 break;
@@ -1833,8 +1833,8 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 if (touchkinkoDial.GetComponent<DragRotateUI>().stateUnLock == 2 && SingletonMonoBehaviour<DataManager>.Instance["ItemPaper"] >= 1) {
                     touchkinkoBtn.SetActive(false);
                     touchkinkoDial.SetActive(false);
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemPaper", 20);
-                    SetSprite(SingletonMonoBehaviour<GameManager>.Instance.item[13].GetComponent<ImageInfo>().image.gameObject, "itemkinkoup2");
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemPaper", Number.Paper);
+                    SetSprite(SingletonMonoBehaviour<GameManager>.Instance.item[Number.Kinko].GetComponent<ImageInfo>().image.gameObject, "itemkinkoup2");
                     SingletonMonoBehaviour<DataManager>.Instance["ItemKinko"] = 2;
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_DialOpen);
                 }
@@ -1873,7 +1873,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
         // is checked for null first.
         int itemNo = _imageObj.GetComponentInParent<ImageInfo>().number;
         switch (itemNo) {
-            case 6:
+            case Number.Switch:
                 if (touchItemSwitch == null) {
                     touchItemSwitch = CreateUI(
                         "ItemAction",
@@ -1885,7 +1885,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     touchItemSwitch.SetActive(true);
                 }
                 break;
-            case 15:
+            case Number.Chork:
                 if (touchItemChork == null && SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] <= 1) {
                     touchItemChork = CreateUI(
                         "ItemAction",
@@ -1897,7 +1897,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     touchItemChork.SetActive(true);
                 }
                 break;
-            case 16:
+            case Number.Pen:
                 if (touchItemBallpen == null && SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] <= 2) {
                     touchItemBallpen = CreateUI(
                         "ItemAction",
@@ -1910,8 +1910,8 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 }
                 break;
 
-            case 13:	// 鍵
-                GameObject kinkobase = SingletonMonoBehaviour<GameManager>.Instance.item[13].GetComponent<ImageInfo>().image.gameObject;
+            case Number.Kinko:	// 鍵
+                GameObject kinkobase = SingletonMonoBehaviour<GameManager>.Instance.item[Number.Kinko].GetComponent<ImageInfo>().image.gameObject;
                 if (touchkinkoBtn == null) {
                     touchkinkoBtn = CreateUI(
                         "ItemAction",
@@ -1945,7 +1945,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
         switch (itemNo) {
             // Leaving the safe close-up returns it to the closed sprite and hides its controls, so
             // the next view starts from the plain image.
-            case 13:
+            case Number.Kinko:
                 SetSprite(_obj, "itemkinko1");
                 isKinkoCloseUp = false;
                 touchkinkoBtn.SetActive(false);
@@ -1961,82 +1961,82 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
         switch (_itemNo) {
             // Eraser states: 1 held, 2 after the chork (state 2) is used on it, 3 after the next
             // tap, and on the tap after that the coin comes out and the eraser is used up.
-            case 5:
+            case Number.Eraser:
                 //5:Eraser
-                if (choiceNo == 15 && searchNo == 5 &&
+                if (choiceNo == Number.Chork && searchNo == Number.Eraser &&
                     SingletonMonoBehaviour<DataManager>.Instance["ItemEraser"] == 1 && SingletonMonoBehaviour<DataManager>.Instance["ItemChork"] == 2) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Screw);
                     SingletonMonoBehaviour<DataManager>.Instance["ItemEraser"] = 2;
-                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemEraser", 5);
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemChork", 15);
+                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemEraser", Number.Eraser);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemChork", Number.Chork);
                 }
-                else if (SingletonMonoBehaviour<DataManager>.Instance["ItemEraser"] == 2 && searchNo == 5) {
+                else if (SingletonMonoBehaviour<DataManager>.Instance["ItemEraser"] == 2 && searchNo == Number.Eraser) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Chork);
                     SingletonMonoBehaviour<DataManager>.Instance["ItemEraser"] = 3;
-                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemEraser", 5);
+                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemEraser", Number.Eraser);
                 }
-                else if (SingletonMonoBehaviour<DataManager>.Instance["ItemEraser"] == 3 && searchNo == 5) {
-                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCoin_Eraser", 3);
-                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemEraser", 5);
+                else if (SingletonMonoBehaviour<DataManager>.Instance["ItemEraser"] == 3 && searchNo == Number.Eraser) {
+                    SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemCoin_Eraser", Number.Coin_Eraser);
+                    SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemEraser", Number.Eraser);
                 }
                 break;
-            case 6:
-                if (searchNo == 6) {
+            case Number.Switch:
+                if (searchNo == Number.Switch) {
                     // The switch can only be turned to its back while the battery is not yet
                     // fitted (state 0 or 1).
                     if (isReverseSwitch) {
-                        SetSprite(SingletonMonoBehaviour<GameManager>.Instance.item[6].GetComponent<ImageInfo>().image.gameObject, "itemswitch1");
+                        SetSprite(SingletonMonoBehaviour<GameManager>.Instance.item[Number.Switch].GetComponent<ImageInfo>().image.gameObject, "itemswitch1");
                         isReverseSwitch = false;
                     }
                     else if (!isReverseSwitch && SingletonMonoBehaviour<DataManager>.Instance["ItemBattery"] <= 1) {
                         isReverseSwitch = true;
-                        SetSprite(SingletonMonoBehaviour<GameManager>.Instance.item[6].GetComponent<ImageInfo>().image.gameObject, "ItemSwitchBack1");
+                        SetSprite(SingletonMonoBehaviour<GameManager>.Instance.item[Number.Switch].GetComponent<ImageInfo>().image.gameObject, "ItemSwitchBack1");
                     }
                 }
                 break;
-            case 8:
+            case Number.PaperPlane:
                 //8:PaperPlane
-                if (searchNo == 8 && SingletonMonoBehaviour<DataManager>.Instance["ItemPaperPlane"] == 1) {
+                if (searchNo == Number.PaperPlane && SingletonMonoBehaviour<DataManager>.Instance["ItemPaperPlane"] == 1) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Paper);
                     SingletonMonoBehaviour<DataManager>.Instance["ItemPaperPlane"] = 2;
-                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemPaperPlane", 8);
+                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemPaperPlane", Number.PaperPlane);
                 }
                 break;
-            case 9:
-                if (searchNo == 9 && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Red"] == 1) {
+            case Number.CapsuleRed:
+                if (searchNo == Number.CapsuleRed && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Red"] == 1) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_OpenCapsule);
                     SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Red"] = 2;
-                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemCapsule_Red", 9);
+                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemCapsule_Red", Number.CapsuleRed);
                 }
                 break;
-            case 10:
-                if (searchNo == 10 && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Yellow"] == 1) {
+            case Number.CapsuleYellow:
+                if (searchNo == Number.CapsuleYellow && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Yellow"] == 1) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_OpenCapsule);
                     SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Yellow"] = 2;
-                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemCapsule_Yellow", 10);
+                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemCapsule_Yellow", Number.CapsuleYellow);
                 }
                 break;
-            case 11:
-                if (searchNo == 11 && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Green"] == 1) {
+            case Number.CapsuleGreen:
+                if (searchNo == Number.CapsuleGreen && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Green"] == 1) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_OpenCapsule);
                     SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Green"] = 2;
-                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemCapsule_Green", 11);
+                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemCapsule_Green", Number.CapsuleGreen);
                 }
                 break;
-            case 12:
-                if (searchNo == 12 && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Blue"] == 1) {
+            case Number.CapsuleBlue:
+                if (searchNo == Number.CapsuleBlue && SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Blue"] == 1) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_OpenCapsule);
                     SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Blue"] = 2;
-                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemCapsule_Blue", 12);
+                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemCapsule_Blue", Number.CapsuleBlue);
                 }
                 break;
             // Safe states: 1 toggles the close-up, 2 is unlocked, 3 gives the pen, and 4 gives the
             // remote and uses up the safe. The drag flag is cleared first so zoom-out is not
             // refused afterwards.
-            case 13:
+            case Number.Kinko:
                 touchkinkoDial.GetComponent<DragRotateUI>().isDraging = false;
-                if (searchNo == 13) {
-                    GameObject kinkobase = SingletonMonoBehaviour<GameManager>.Instance.item[13].GetComponent<ImageInfo>().image.gameObject;
+                if (searchNo == Number.Kinko) {
+                    GameObject kinkobase = SingletonMonoBehaviour<GameManager>.Instance.item[Number.Kinko].GetComponent<ImageInfo>().image.gameObject;
 
                     ///// 初期鍵 拡大表示との切り替え
                     if (SingletonMonoBehaviour<DataManager>.Instance["ItemKinko"] == 1) {
@@ -2055,22 +2055,22 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                         SingletonMonoBehaviour<DataManager>.Instance["ItemKinko"] = 3;
                     }
                     else if (SingletonMonoBehaviour<DataManager>.Instance["ItemKinko"] == 3) {
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemPen", 16);
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemPen", Number.Pen);
                         SetSprite(kinkobase, "itemkinko3");
                         SingletonMonoBehaviour<DataManager>.Instance["ItemKinko"] = 4;
                     }
                     else if (SingletonMonoBehaviour<DataManager>.Instance["ItemKinko"] == 4) {
-                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemRemote", 17);
-                        SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemKinko", 13);
+                        SingletonMonoBehaviour<GameManager>.Instance.GetItem("ItemRemote", Number.Remote);
+                        SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemKinko", Number.Kinko);
                     }
                 }
                 break;
-            case 20:
+            case Number.Paper:
                 //20:Paper
-                if (searchNo == 20 && SingletonMonoBehaviour<DataManager>.Instance["ItemPaper"] == 1) {
+                if (searchNo == Number.Paper && SingletonMonoBehaviour<DataManager>.Instance["ItemPaper"] == 1) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Paper);
                     SingletonMonoBehaviour<DataManager>.Instance["ItemPaper"] = 2;
-                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemPaper", 20);
+                    SingletonMonoBehaviour<GameManager>.Instance.UpdateItemImage("ItemPaper", Number.Paper);
                 }
                 break;
         }
@@ -2143,7 +2143,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
         // The pen is used up only the first time the clock opens. Later zooms call this with
         // ItemPen already at 10.
         if (SingletonMonoBehaviour<DataManager>.Instance["ItemPen"] != 10) {
-            SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemPen", 16);
+            SingletonMonoBehaviour<GameManager>.Instance.DestroyItem("ItemPen", Number.Pen);
         }
         if (SingletonMonoBehaviour<DataManager>.Instance["SolveClockPuzzle"] == 0) {
             SetSprite(downClockOverZone, "downclock2");

@@ -122,8 +122,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		currentHintNo = SingletonMonoBehaviour<DataManager>.Instance.GetHintNo();
 		// Size 17 so cards are indexed 1..16 directly; slot 0 is left null and every loop here
 		// starts at 1.
-		gridCards = new GameObject[17];
-		for (int i = 1; i <= 16; i++)
+		gridCards = new GameObject[Value.Hint + 1];
+		for (int i = 1; i <= Value.Hint; i++)
 		{
 			gridCards[i] = Instantiate(gridCardPrefab);
 			gridCards[i].GetComponent<CardScript>().cardNo = i;
@@ -285,7 +285,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		// The "Hint" array is indexed by card number, and a value of 1 means unlocked; it must
 		// have at least 17 entries.
 		int[] getNos = PlayerPrefsEx.GetIntArray("Hint");
-		for (int i = 1; i <= 16; i++)
+		for (int i = 1; i <= Value.Hint; i++)
 		{
 			gridCards[i].GetComponent<CardScript>().isFlash = false;
 			if (getNos[i] == 1)
