@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
@@ -164,19 +163,6 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
     public int exitCount;
     [ReadOnly]
     public int openAquariumState;
-
-
-    static Dictionary<string, int> dk;
-
-    static Dictionary<string, int> dl;
-
-    static Dictionary<string, int> dm;
-
-    static Dictionary<string, int> dn;
-
-    static Dictionary<string, int> dp;
-
-    static Dictionary<string, int> dq;
 
     /// <summary>
     /// Only values 1 to 9 rebuild an inventory slot. 0 means the item was never picked up, and 10

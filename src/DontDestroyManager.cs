@@ -23,8 +23,6 @@ public class DontDestroyManager : SingletonMonoBehaviour<DontDestroyManager>
     [Header("広告データ")]
     public Dictionary<string, int> adVideoDic;
 
-    static Dictionary<string, int> dr;
-
     void Awake()
     {
         // DataManager が作成されていたら
