@@ -191,10 +191,10 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
         // On iPad-sized screens the camera background is given a fixed colour, which shows at the
         // edges.
         if (SingletonMonoBehaviour<DontDestroyManager>.Instance.isiPadSize) {
-            Color _chapter2BGColor;
-            _chapter2BGColor = new Color();
-            ColorUtility.TryParseHtmlString("#04F2FE", out _chapter2BGColor);
-            Camera.main.GetComponent<Camera>().backgroundColor = _chapter2BGColor;
+            Color _iPadBGColor;
+            _iPadBGColor = new Color();
+            ColorUtility.TryParseHtmlString("#04F2FE", out _iPadBGColor);
+            Camera.main.backgroundColor = _iPadBGColor;
         }
 
         // Chapter 0 means first launch: the manual opens over a blurred scene, and the chapter is
@@ -437,7 +437,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                             j * 37 + 104f, i * 37 + 137f,
                             "pushbutton"
                             );
-                        inputBtns[num].GetComponent<ImageInfo>().number = (num);
+                        inputBtns[num].GetComponent<ImageInfo>().number = num;
                     }
                 }
                 lightSwitch = CreateUI(
@@ -705,7 +705,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     40f, 40f,
                     162f, 176f
                     );
-                clockBtns[0].GetComponent<ImageInfo>().number = (0);
+                clockBtns[0].GetComponent<ImageInfo>().number = 0;
                 clockBtns[1] = CreateUI(
                     "Action",
                     downClockOverZone,
@@ -713,7 +713,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     40f, 40f,
                     186f, 138f
                     );
-                clockBtns[1].GetComponent<ImageInfo>().number = (1);
+                clockBtns[1].GetComponent<ImageInfo>().number = 1;
                 clockBtns[2] = CreateUI(
                     "Action",
                     downClockOverZone,
@@ -721,7 +721,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     40f, 40f,
                     184f, 214f
                     );
-                clockBtns[2].GetComponent<ImageInfo>().number = (2);
+                clockBtns[2].GetComponent<ImageInfo>().number = 2;
                 clockBtns[3] = CreateUI(
                     "Action",
                     downClockOverZone,
@@ -729,7 +729,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     40f, 40f,
                     120f, 176f
                     );
-                clockBtns[3].GetComponent<ImageInfo>().number = (3);
+                clockBtns[3].GetComponent<ImageInfo>().number = 3;
 
                 // The bomb is only created while it has not been picked up, which is why later
                 // code checks bombe for null.
@@ -761,7 +761,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     85f, 198,
                     "color0"
                     );
-                colorCircle[0].GetComponent<ImageInfo>().number = (0);
+                colorCircle[0].GetComponent<ImageInfo>().number = 0;
                 colorCircle[1] = CreateUI(
                     "Action",
                     south,
@@ -770,7 +770,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     139f, 198,
                     "color0"
                     );
-                colorCircle[1].GetComponent<ImageInfo>().number = (1);
+                colorCircle[1].GetComponent<ImageInfo>().number = 1;
                 colorCircle[2] = CreateUI(
                     "Action",
                     south,
@@ -779,7 +779,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     198f, 198,
                     "color0"
                     );
-                colorCircle[2].GetComponent<ImageInfo>().number = (2);
+                colorCircle[2].GetComponent<ImageInfo>().number = 2;
                 colorCircle[3] = CreateUI(
                     "Action",
                     south,
@@ -788,7 +788,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                     252f, 198,
                     "color0"
                     );
-                colorCircle[3].GetComponent<ImageInfo>().number = (3);
+                colorCircle[3].GetComponent<ImageInfo>().number = 3;
                 // The colour dials stay invisible, though still tappable, until the remote has
                 // been used on the speaker.
                 bool isItemRemote = SingletonMonoBehaviour<DataManager>.Instance["ItemRemote"] == 10;
@@ -959,46 +959,46 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
             }
         }
         else if (SingletonMonoBehaviour<DataManager>.Instance["PlayingChapter"] == 2) {
-            var initX = 3f;
-            var posX = 4.5f;
-            float tempPosX = 0f;
-            float fishX = 0f;
-            float fishXTemp = 0f;
-            float fishXGoal = 0f;
-            bool _next_temp = false;
+            var seaOffsetX = 3f;
+            var fishOffsetX = 4.5f;
+            float seaStartX = 0f;
+            float seaGoalX = 0f;
+            float fishStartX = 0f;
+            float fishGoalX = 0f;
+            bool isEastSea = false;
 
             // Decides which sea plane slides in: the east one when moving forward from directions
             // 0 or 1, or backward from 1 or 2; otherwise the west one. The other plane is hidden.
             if ((_next && dirNo == 0) || (_next && dirNo == 1) || ((!_next) && (dirNo == 1)) || (!_next && dirNo == 2)) {
-                _next_temp = true;
+                isEastSea = true;
             }
 
-            GameObject addSea = _next_temp ? SingletonMonoBehaviour<ActionManager>.Instance.seaEast : SingletonMonoBehaviour<ActionManager>.Instance.seaWest;
-            GameObject delSea = _next_temp ? SingletonMonoBehaviour<ActionManager>.Instance.seaWest : SingletonMonoBehaviour<ActionManager>.Instance.seaEast;
+            GameObject addSea = isEastSea ? SingletonMonoBehaviour<ActionManager>.Instance.seaEast : SingletonMonoBehaviour<ActionManager>.Instance.seaWest;
+            GameObject delSea = isEastSea ? SingletonMonoBehaviour<ActionManager>.Instance.seaWest : SingletonMonoBehaviour<ActionManager>.Instance.seaEast;
             GameObject fishInstance = SingletonMonoBehaviour<ActionManager>.Instance.fishBox;
 
             // When arriving at directions 1 or 3, the sea and the fish start offset by 3 and 4.5
             // and tween back to 0. When arriving at 0 or 2, they start at 0 and tween out to the
             // same offsets, with the sign following the turn direction.
             if (dirNo == 1 || dirNo == 3) {
-                fishXTemp = _next ? -posX : posX;
-                tempPosX = _next ? -initX : initX;
+                fishStartX = _next ? -fishOffsetX : fishOffsetX;
+                seaStartX = _next ? -seaOffsetX : seaOffsetX;
             }
             else if (dirNo == 0 || dirNo == 2) {
-                fishXGoal = _next ? posX : -posX;
-                fishX = _next ? initX : -initX;
+                fishGoalX = _next ? fishOffsetX : -fishOffsetX;
+                seaGoalX = _next ? seaOffsetX : -seaOffsetX;
             }
 
             addSea.SetActive(true);
-            addSea.transform.localPosition = new Vector3(tempPosX, 0f, 10f);
-            iTween.MoveTo(addSea, iTween.Hash("x", fishX, "easeType", iTween.EaseType.easeOutQuad, "Time", SingletonMonoBehaviour<GameManager>.Instance.tweenTime, "islocal", true));
+            addSea.transform.localPosition = new Vector3(seaStartX, 0f, 10f);
+            iTween.MoveTo(addSea, iTween.Hash("x", seaGoalX, "easeType", iTween.EaseType.easeOutQuad, "Time", SingletonMonoBehaviour<GameManager>.Instance.tweenTime, "islocal", true));
 
             delSea.SetActive(false);
             // Any running move is stopped before the fish is repositioned. Otherwise the old tween
             // would keep pulling the fish toward its previous goal.
             iTween.Stop(fishInstance, "move");
-            fishInstance.transform.position = new Vector3(fishXTemp, 0f, 0f);
-            iTween.MoveTo(fishInstance, iTween.Hash("x", fishXGoal, "easeType", iTween.EaseType.easeOutQuad, "Time", SingletonMonoBehaviour<GameManager>.Instance.tweenTime, "islocal", true));
+            fishInstance.transform.position = new Vector3(fishStartX, 0f, 0f);
+            iTween.MoveTo(fishInstance, iTween.Hash("x", fishGoalX, "easeType", iTween.EaseType.easeOutQuad, "Time", SingletonMonoBehaviour<GameManager>.Instance.tweenTime, "islocal", true));
 
             SingletonMonoBehaviour<ActionManager>.Instance.UpdateFishActive(
                 dirNo
@@ -1425,11 +1425,11 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 int _btnNo = _obj.GetComponent<ImageInfo>().number;
                 Array.Resize(ref inputBtnCode, inputBtnCode.Length + 1);
                 int _arrayCount = inputBtnCode.Length;
-                inputBtnCode[_arrayCount - 1] = (_btnNo);
+                inputBtnCode[_arrayCount - 1] = _btnNo;
 
                 _obj.SetActive(false);
 
-                bool match1db3 = _arrayCount == 3
+                bool isCodeMatch = _arrayCount == 3
                     && inputBtnCode[0] == 13
                     && inputBtnCode[1] == 2
                     && inputBtnCode[2] == 8;
@@ -1439,7 +1439,7 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
                 bool hasSwitch = SingletonMonoBehaviour<DataManager>.Instance["ItemPaperPlane"] >= 1
                     && SingletonMonoBehaviour<DataManager>.Instance["TurnOnBlackLight"] == 1;
 
-                if (match1db3 && hasSwitch) {
+                if (isCodeMatch && hasSwitch) {
                     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_OpenKey);
                     foreach (Transform child in drawerLockZone.transform) {
                         child.gameObject.SetActive(false);
@@ -2107,18 +2107,18 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
     /// </summary>
     void CheckFigureSet() {
         SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Figure);
-        int _tempCount = 3;
+        int _missingCount = 3;
         if (SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Yellow"] == 10) {
-            _tempCount--;
+            _missingCount--;
         }
         if (SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Green"] == 10) {
-            _tempCount--;
+            _missingCount--;
         }
         if (SingletonMonoBehaviour<DataManager>.Instance["ItemCapsule_Blue"] == 10) {
-            _tempCount--;
+            _missingCount--;
         }
-        SetSprite(aquariumCount, "count" + _tempCount);
-        if (_tempCount == 0) {
+        SetSprite(aquariumCount, "count" + _missingCount);
+        if (_missingCount == 0) {
             //すべて配置完了
             SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_1Water);
         }
@@ -2237,10 +2237,10 @@ public class ActionManager : SingletonMonoBehaviour<ActionManager> {
         SingletonMonoBehaviour<GameManager>.Instance.completeText.GetComponent<Text>().text = "COMPLETE";
         string _addSubText = PlayerPrefs.GetString("Language") == "JP" ? " 〜前編〜" : string.Empty;
         SingletonMonoBehaviour<GameManager>.Instance.completeText.transform.FindChild("Sub").GetComponent<Text>().text = "CHAPTER1" + _addSubText;
-        Color _chapter2StartTextColor;
-        _chapter2StartTextColor = new Color();
-        ColorUtility.TryParseHtmlString("#DC0075FF", out _chapter2StartTextColor);
-        SingletonMonoBehaviour<GameManager>.Instance.completeText.transform.FindChild("Sub").GetComponent<Text>().color = _chapter2StartTextColor;
+        Color _chapter1CompleteTextColor;
+        _chapter1CompleteTextColor = new Color();
+        ColorUtility.TryParseHtmlString("#DC0075FF", out _chapter1CompleteTextColor);
+        SingletonMonoBehaviour<GameManager>.Instance.completeText.transform.FindChild("Sub").GetComponent<Text>().color = _chapter1CompleteTextColor;
         SingletonMonoBehaviour<GameManager>.Instance.completeText.transform.localPosition = new Vector2(0f, 80f);
         StartCoroutine(SystemManager.FadeCanvasGrounp(SingletonMonoBehaviour<GameManager>.Instance.completeText.GetComponent<CanvasGroup>(), 0f, 2f, true));
         SingletonMonoBehaviour<GameManager>.Instance.itemBox.SetActive(false);

@@ -150,13 +150,13 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         string language = PlayerPrefs.GetString(Flag.Language);
         // The hint array is carried over as its stored string, so hint cards unlocked through
         // video ads are not lost when a chapter restarts.
-        string item = PlayerPrefs.GetString(Flag.Hint);
+        string hint = PlayerPrefs.GetString(Flag.Hint);
         int clear = PlayerPrefs.GetInt(Flag.ClearChapter);
 
         PlayerPrefs.DeleteAll();
 
         PlayerPrefs.SetString(Flag.Language, language);
-        PlayerPrefs.SetString(Flag.Hint, item);
+        PlayerPrefs.SetString(Flag.Hint, hint);
         PlayerPrefs.SetInt(Flag.ClearChapter, clear);
     }
     // ---------------------
