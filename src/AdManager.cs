@@ -202,27 +202,27 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 
     public void ShowAdMobSmartBanner()
     {
-        base.GetComponent<AdMob>().ShowSmartBanner();
+        GetComponent<AdMob>().ShowSmartBanner();
     }
     public void HideAdMobSmartBanner()
     {
-        base.GetComponent<AdMob>().HideSmartBanner();
+        GetComponent<AdMob>().HideSmartBanner();
     }
     public void ShowAdMobNativeRectangle()
     {
-        base.GetComponent<AdMob>().ShowNativeRectangle();
+        GetComponent<AdMob>().ShowNativeRectangle();
     }
     public void HideAdMobNativeRectangle()
     {
-        base.GetComponent<AdMob>().HideNativeRectangle();
+        GetComponent<AdMob>().HideNativeRectangle();
     }
     public void ShowAdMobInters()
     {
-        base.GetComponent<AdMob>().ShowInterstitial();
+        GetComponent<AdMob>().ShowInterstitial();
     }
     public void ShowAdMobRewardBasedVideo()
     {
-        base.GetComponent<AdMob>().ShowRewardBasedVideo();
+        GetComponent<AdMob>().ShowRewardBasedVideo();
     }
 
 

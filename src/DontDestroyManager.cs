@@ -35,7 +35,7 @@ public class DontDestroyManager : SingletonMonoBehaviour<DontDestroyManager>
         else
         {
             // isiPadSize と設定
-            float screenRatio = (float)Screen.height / (float)Screen.width;
+            float screenRatio = (float)Screen.height / Screen.width;
 
             if (screenRatio > 1.5f)
             {

@@ -136,13 +136,13 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			if (PlayerPrefs.GetString("Language") != "JP")
 			{
 				gridCards[i].GetComponent<CardScript>().hintText.GetComponent<LetterSpacing>().spacing = 6;
-				gridCards[i].GetComponent<CardScript>().hintText.GetComponent<Text>().fontSize = 5;
+				gridCards[i].GetComponent<CardScript>().hintText.fontSize = 5;
 			}
 		}
 		if (PlayerPrefs.GetString("Language") != "JP")
 		{
 			hintText.GetComponent<LetterSpacing>().spacing = 6;
-			hintText.GetComponent<Text>().fontSize = 20;
+			hintText.fontSize = 20;
 		}
 		uiCanvas.SetActive(false);
 		//ヒント広告の表示制限タイマー開始
@@ -512,8 +512,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		Debug.Log("_cardNoは" + _cardNo + "isConfirmVideoPopUpOpenは" + isConfirmVideoPopUpOpen);
 		if (isConfirmVideoPopUpOpen)
 		{
-			string tmp = string.Empty;
-			tmp = currentHintNo.ToString ("D2");
+			string tmp = currentHintNo.ToString ("D2");
 			if (_cardNo != 0)
 				tmp = _cardNo.ToString("D2");
 			if (PlayerPrefs.GetString("Language") == "JP")

@@ -65,7 +65,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 				if (Mathf.Abs(swipeDist.x) > this.swipeThreshold)
 				{
 					//右フリック
-					Flick(swipeDist.x >= 0 ? true : false);
+					Flick(swipeDist.x >= 0);
 				}
 				else if (swipeDist.y < -this.swipeThreshold)    //swipeしていて、左右の移動量が認識できる数値より大きくなくて、縦の移動が認識できる数値より小さかったら
 				{
