@@ -9,7 +9,7 @@ public class AdTests
     static AdMob AdMobOf() => AdManager.Instance.GetComponent<AdMob>();
 
     [Fact]
-    public void Job12_ChapterVideoRevealsTheNextChapterButtonAndChapter2StartsWithItsAnimationOnce()
+    public void ChapterVideoRevealsTheNextChapterButtonAndChapter2StartsWithItsAnimationOnce()
     {
         G.Chapter(1);
         G.Do("tap btnMenu", "tap btnBackTitle", "wait 2", "tap ChapterButton", "tap btnChapter1", "wait 2");
@@ -51,7 +51,7 @@ public class AdTests
     }
 
     [Fact]
-    public void Job16_ConfirmPopUpAndAFinishedVideoUnlockTheHintCard()
+    public void ConfirmPopUpAndAFinishedVideoUnlockTheHintCard()
     {
         G.Chapter(1);
         G.Do("tap btnHint", "tap HintCard");
@@ -84,7 +84,7 @@ public class AdTests
     }
 
     [Fact]
-    public void Job17_BannerInPlayHiddenInMenuInterstitialShownOnceLoadedAndNoBannerOnIPad()
+    public void BannerInPlayHiddenInMenuInterstitialShownOnceLoadedAndNoBannerOnIPad()
     {
         G.Chapter(1);
         var banner = G.Field<BannerView>(AdMobOf(), "smartBannerView");
@@ -104,7 +104,7 @@ public class AdTests
     }
 
     [Fact]
-    public void Job18_WalkthroughOpensFromTheMenuAndItsCloseOpensThePauseMenu()
+    public void WalkthroughOpensFromTheMenuAndItsCloseOpensThePauseMenu()
     {
         G.Chapter(1);
         var view = G.Obj("fullView").GetComponent<UniWebView>();
@@ -122,7 +122,7 @@ public class AdTests
     }
 
     [Fact]
-    public void Job19_ShareCopiesTheImageToTheCache()
+    public void ShareCopiesTheImageToTheCache()
     {
         G.Chapter(1);
         string cached = Path.Combine(Application.temporaryCachePath, "escape.jpg");
@@ -133,7 +133,7 @@ public class AdTests
     }
 
     [Fact]
-    public void Job23_ButtonOpensItsURL()
+    public void ButtonOpensItsURL()
     {
         G.Chapter(1);
         ActionManager.Instance.resultBtns.SetActive(true);
@@ -149,7 +149,7 @@ public class AdTests
     }
 
     [Fact]
-    public void Job24_InAppPurchaseForwardsToItsJavaObject()
+    public void InAppPurchaseForwardsToItsJavaObject()
     {
         var java = new JavaPurchase();
         var purchase = new GoogleMobileAds.Android.CustomInAppPurchase(new AndroidJavaObject(java));

@@ -5,7 +5,7 @@ using Xunit;
 public class ChainTests
 {
     [Fact]
-    public void Job11_Chapter1PuzzleChainFromChapterStartToCompleteAnimation()
+    public void Chapter1PuzzleChainFromChapterStartToCompleteAnimation()
     {
         G.Chapter(1);
         // South: the exit-sign coin and the broom.
@@ -94,7 +94,7 @@ public class Chapter2ChainTests
     }
 
     [Fact]
-    public void Job13_Chapter2PuzzleChainFromChapterStartToTheEscape()
+    public void Chapter2PuzzleChainFromChapterStartToTheEscape()
     {
         G.Chapter(2);
         G.Do("wait 26");

@@ -7,7 +7,7 @@ public class PlayTests
     static float CentreX(string wall) => Play.ScreenPoint(G.Obj(wall)).x;
 
     [Fact]
-    public void Job08_FlicksTurnRoundFourWallsAndInChapter2TheSeaAndFishSlide()
+    public void FlicksTurnRoundFourWallsAndInChapter2TheSeaAndFishSlide()
     {
         G.Chapter(1);
         string[] order = { "east", "south", "west", "north" };
@@ -35,7 +35,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job09_TapZoomsIntoASpotAndSwipeDownZoomsBackOut()
+    public void TapZoomsIntoASpotAndSwipeDownZoomsBackOut()
     {
         G.Chapter(1);
         G.Do("swipe left 320 900", "swipe left 320 900", "tap EmergencyExitZone");
@@ -49,7 +49,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job10_ItemsArePickedUpSelectedInspectedAndPutDown()
+    public void ItemsArePickedUpSelectedInspectedAndPutDown()
     {
         G.Chapter(1);
         G.Do("swipe left 320 900", "swipe left 320 900", "tap EmergencyExitZone", "tap EmergencyExitCoin");
@@ -72,7 +72,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job14_MenuOpensPagesAndClosesAndBackgroundOpensThePauseMenuWithItsRectangleAd()
+    public void MenuOpensPagesAndClosesAndBackgroundOpensThePauseMenuWithItsRectangleAd()
     {
         G.Chapter(1);
         var game = GameManager.Instance;
@@ -106,7 +106,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job15_HintCollectionColoursCardsSelectsAndFlipsThemAndTheHintButtonWaits300Seconds()
+    public void HintCollectionColoursCardsSelectsAndFlipsThemAndTheHintButtonWaits300Seconds()
     {
         G.Chapter(1);
         DataManager.Instance[Flag.ItemCoin_ExitMark] = 1;
@@ -130,7 +130,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job20_BgmPerSceneAndChapterAndEffectsOnActions()
+    public void BgmPerSceneAndChapterAndEffectsOnActions()
     {
         G.Chapter(1);
         var sound = SoundManager.Instance;
@@ -156,7 +156,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job21_EffectsMoveFishFlashCardsScalePopUpsAndFadeTime()
+    public void EffectsMoveFishFlashCardsScalePopUpsAndFadeTime()
     {
         G.Chapter(1);
         var action = ActionManager.Instance;

@@ -10,7 +10,7 @@ public class TitleTests
     static UniWebView[] Banners() => Stage.Hierarchy().SelectMany(g => g.GetComponents<UniWebView>()).ToArray();
 
     [Fact]
-    public void Job01_TitleFadesTheBlackScreenPlaysItsBgmAndLabelsTheStartButton()
+    public void TitleFadesTheBlackScreenPlaysItsBgmAndLabelsTheStartButton()
     {
         G.Fresh();
         Assert.False(SystemManager.Instance.blackScreen.activeSelf);
@@ -20,7 +20,7 @@ public class TitleTests
     }
 
     [Fact]
-    public void Job02_StartShowsTheManualFirstAndASecondStartContinuesWithItsItems()
+    public void StartShowsTheManualFirstAndASecondStartContinuesWithItsItems()
     {
         G.Fresh();
         G.Do("tap StartButton", "wait 2");
@@ -40,7 +40,7 @@ public class TitleTests
     }
 
     [Fact]
-    public void Job03_ChapterSelectOffersChapter2OnlyAfterChapter1AndWipesTheSaveButLanguageHintsAndClears()
+    public void ChapterSelectOffersChapter2OnlyAfterChapter1AndWipesTheSaveButLanguageHintsAndClears()
     {
         G.Fresh();
         DataManager.Instance[Flag.ItemBroom] = 1;
@@ -64,7 +64,7 @@ public class TitleTests
     }
 
     [Fact]
-    public void Job04_BackKeyClosesTheChapterPopUpOrTheMenuElseOffersToQuit()
+    public void BackKeyClosesTheChapterPopUpOrTheMenuElseOffersToQuit()
     {
         G.Fresh();
         G.Do("key back");
@@ -80,7 +80,7 @@ public class TitleTests
     }
 
     [Fact]
-    public void Job05_FirstStartPicksJapaneseFromTheSystemLanguageAndTheWordsFollowIt()
+    public void FirstStartPicksJapaneseFromTheSystemLanguageAndTheWordsFollowIt()
     {
         G.Fresh("JP");
         Assert.Equal("JP", PlayerPrefs.GetString(Flag.Language));
@@ -95,7 +95,7 @@ public class TitleTests
     }
 
     [Fact]
-    public void Job06_AdRatiosComeFromTheServerAreCachedAndParsedAndIPadSizeIsDetected()
+    public void AdRatiosComeFromTheServerAreCachedAndParsedAndIPadSizeIsDetected()
     {
         G.Fresh();
         var d = DontDestroyManager.Instance;
@@ -115,7 +115,7 @@ public class TitleTests
     }
 
     [Fact]
-    public void Job07_TitleBannersShowOnAPhoneOnlineAndCloseWhenAChapterStarts()
+    public void TitleBannersShowOnAPhoneOnlineAndCloseWhenAChapterStarts()
     {
         G.Fresh();
         Assert.Equal(2, Banners().Count(v => v.isShowing));
@@ -128,7 +128,7 @@ public class TitleTests
     }
 
     [Fact]
-    public void Job22_DebugBuildShowsItsPanelAndLogDeletesAllDataAndRedAreasReachTheRoom()
+    public void DebugBuildShowsItsPanelAndLogDeletesAllDataAndRedAreasReachTheRoom()
     {
         G.Fresh(debug: true);
         Assert.True(Debug.logger.logEnabled);
