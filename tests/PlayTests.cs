@@ -140,19 +140,20 @@ public class PlayTests
         G.Do("swipe left 320 900", "swipe left 320 900", "tap EmergencyExitZone", "tap EmergencyExitCoin");
         Assert.Equal("SE_Get", sound.audioSE.lastOneShot.name);
         G.Chapter(2);
-        Assert.Equal("SE_Schoolbell", SoundManager.Instance.audioSE.clip.name);
+        sound = SoundManager.Instance;
+        Assert.Equal("SE_Schoolbell", sound.audioSE.clip.name);
         G.Do("wait 26");
-        Assert.Equal("BGM_bubble", SoundManager.Instance.audioBGM.clip.name);
-        Assert.Equal(1f, SoundManager.Instance.audioBGM.volume);
+        Assert.Equal("BGM_bubble", sound.audioBGM.clip.name);
+        Assert.Equal(1f, sound.audioBGM.volume);
         // FadeOutChangeBGM ends with the next clip playing at full volume, also from volume 0.
-        var title = SoundManager.Instance.BGM_title;
-        SoundManager.Instance.StartCoroutine(SoundManager.Instance.FadeOutChangeBGM(title));
+        var title = sound.BGM_title;
+        sound.StartCoroutine(sound.FadeOutChangeBGM(title));
         G.Do("wait 4");
-        Assert.Equal((title, true, 1f), (SoundManager.Instance.audioBGM.clip, SoundManager.Instance.audioBGM.isPlaying, SoundManager.Instance.audioBGM.volume));
-        SoundManager.Instance.audioBGM.volume = 0;
-        SoundManager.Instance.StartCoroutine(SoundManager.Instance.FadeOutChangeBGM(SoundManager.Instance.BGM_bubble));
+        Assert.Equal((title, true, 1f), (sound.audioBGM.clip, sound.audioBGM.isPlaying, sound.audioBGM.volume));
+        sound.audioBGM.volume = 0;
+        sound.StartCoroutine(sound.FadeOutChangeBGM(sound.BGM_bubble));
         G.Do("wait 0.1");
-        Assert.Equal((SoundManager.Instance.BGM_bubble, 1f), (SoundManager.Instance.audioBGM.clip, SoundManager.Instance.audioBGM.volume));
+        Assert.Equal((sound.BGM_bubble, 1f), (sound.audioBGM.clip, sound.audioBGM.volume));
     }
 
     [Fact]
