@@ -413,18 +413,18 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		// The pause screen has no pages, so paging is ignored while it is shown.
 		if (pauseBase.activeSelf)
 			return;
-		int nextMenuPage = 0;
+		int maxMenuPage = 0;
 		switch(state)
 		{
 			case GameManager.State.Manual:
-			nextMenuPage = 1;
+			maxMenuPage = 1;
 			break;
 			case GameManager.State.Hint:
-			nextMenuPage = 2;
+			maxMenuPage = 2;
 			break;
 		}
 		menuPage += _next ? 1 : -1;
-		menuPage = Mathf.Clamp(menuPage, -1, nextMenuPage);
+		menuPage = Mathf.Clamp(menuPage, -1, maxMenuPage);
 		backArrow.SetActive(menuPage > 0);
 		if(menuPage == -1)
 		{
@@ -451,7 +451,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		// Each page is 640 units wide, so page 2 sits at x -1280.
 		iTween.MoveTo(menuBase, iTween.Hash("x", menuPage * -640f, "y", 0, "easeType", iTween.EaseType.easeOutQuad, "Time", 0.5f, "islocal", true));
 	}
-	public void FadeUICanvas(bool _call)
+	public void FadeUICanvas(bool _open)
 	{
 		SetFPSTimer = 0.5f;
 		if (blurFadeCoroutine != null)
@@ -461,13 +461,13 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		}
 		// The blur goes 0 to 8 when opening and 8 to 0 when closing. Earlier fades are stopped so
 		// two coroutines never fight over the same values.
-		blurFadeCoroutine = StartCoroutine(SystemManager.FadeBlur(_call ? 0 : 8, _call ? 8 : 0, 0, 0.3f, _call));
+		blurFadeCoroutine = StartCoroutine(SystemManager.FadeBlur(_open ? 0 : 8, _open ? 8 : 0, 0, 0.3f, _open));
 		if (hintFadeCoroutine != null)
 		{
 			StopCoroutine(hintFadeCoroutine);
 			hintFadeCoroutine = null;
 		}
-		hintFadeCoroutine = StartCoroutine(SystemManager.FadeCanvasGrounp(uiCanvas.GetComponent<CanvasGroup>(), 0, 0.5f, _call));
+		hintFadeCoroutine = StartCoroutine(SystemManager.FadeCanvasGrounp(uiCanvas.GetComponent<CanvasGroup>(), 0, 0.5f, _open));
 	}
 	/// <summary>
 	/// Unlocked cards are shown face up, the current hint opens face down so it can be unlocked,
@@ -512,13 +512,13 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		Debug.Log("_cardNoは" + _cardNo + "isConfirmVideoPopUpOpenは" + isConfirmVideoPopUpOpen);
 		if (isConfirmVideoPopUpOpen)
 		{
-			string tmp = currentHintNo.ToString ("D2");
+			string cardNoText = currentHintNo.ToString ("D2");
 			if (_cardNo != 0)
-				tmp = _cardNo.ToString("D2");
+				cardNoText = _cardNo.ToString("D2");
 			if (PlayerPrefs.GetString("Language") == "JP")
-				confirmVideoOnLineText.text = "動画広告を見て\nヒント" + tmp + "を解放しますか？";
+				confirmVideoOnLineText.text = "動画広告を見て\nヒント" + cardNoText + "を解放しますか？";
 			else
-				confirmVideoOnLineText.text = "Watch a video to\nget a hint No." + tmp + "?";
+				confirmVideoOnLineText.text = "Watch a video to\nget a hint No." + cardNoText + "?";
 
 			// If no video is loaded yet, a loading state is shown and CheckVideoPopUpConnection
 			// asks for one.
@@ -712,9 +712,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		obj.name = _itemName;
 		obj.transform.SetParent(itemBox.transform);
 		obj.transform.localScale = new Vector3(1, 1, 1);
-		Vector3 tmp = obj.GetComponent<RectTransform>().localPosition;
-		tmp.z = 0;
-		obj.GetComponent<RectTransform>().localPosition = tmp;
+		Vector3 localPos = obj.GetComponent<RectTransform>().localPosition;
+		localPos.z = 0;
+		obj.GetComponent<RectTransform>().localPosition = localPos;
 		ImageInfo imageInfo = obj.GetComponent<ImageInfo>();
 		imageInfo.number = _itemNo;
 		UpdateItemImage(_itemName, _itemNo);
@@ -787,8 +787,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		GameObject obj = item[_itemNo];
 		Image image = obj.GetComponent<ImageInfo>().image;
 		// The item's stored state number picks the sprite, e.g. "key" with state 2 loads "key2".
-		int itemNo = SingletonMonoBehaviour<DataManager>.Instance[_itemName];
-		string path = _itemName + itemNo;
+		int itemState = SingletonMonoBehaviour<DataManager>.Instance[_itemName];
+		string path = _itemName + itemState;
 		SingletonMonoBehaviour<ActionManager>.Instance.SetSprite(image.gameObject, path);
 	}
 	/// <summary>

@@ -36,8 +36,8 @@ public class TitleScript : MonoBehaviour
 	{
 		SystemManager.Instance.PopUpPanel(chapterSelectPopUp, _open);
 		//クリア済みかどうか
-		bool isClear2 = DataManager.Instance["ClearChapter"] >= 1;
-		btnChapter2.GetComponent<Button>().enabled = isClear2;
-		btnChapter2.GetComponent<CanvasGroup>().alpha = isClear2 ? 1 : 0.2f;
+		bool isChapter1Clear = DataManager.Instance["ClearChapter"] >= 1;
+		btnChapter2.GetComponent<Button>().enabled = isChapter1Clear;
+		btnChapter2.GetComponent<CanvasGroup>().alpha = isChapter1Clear ? 1 : 0.2f;
 	}
 }
