@@ -226,7 +226,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		}
 		if (hintFadeCoroutine != null)
 			StopCoroutine(hintFadeCoroutine);
-		uiCanvas.GetComponent<CanvasGroup>().gameObject.SetActive(true);
+		uiCanvas.SetActive(true);
 		uiCanvas.GetComponent<CanvasGroup>().alpha = 1;
 		SingletonMonoBehaviour<AdManager>.Instance.HideBanner();
 		SingletonMonoBehaviour<AdManager>.Instance.ShowRect();
@@ -697,8 +697,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	{
 		SingletonMonoBehaviour<DataManager>.Instance[_itemName] = 1;
 		SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_Get);
-		GameObject tmp = CreateItem(_itemName, _itemNo);
-		GameObject imageObj = tmp.GetComponent<ImageInfo>().image.gameObject;
+		GameObject imageObj = CreateItem(_itemName, _itemNo).GetComponent<ImageInfo>().image.gameObject;
 		HoldItem (imageObj, false);
 		ResetHintTimer();
 	}
